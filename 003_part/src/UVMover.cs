@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class UVMover: MonoBehaviour
+{
+	public Vector2 moveUV;
+	Mesh mesh;
+	public Vector2[] uv;
+	public void Start()
+	{
+		mesh = (((MeshFilter)(GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh;
+		// Keeps its own UV copy and adds to it every frame, so the drift accumulates without
+		// limit.
+		uv = mesh.uv;
+	}
+	public void Update()
+	{
+		for (int i = 0; (i < uv.Length); i++)
+		{
+			uv[i] = (uv[i] + (moveUV * Time.deltaTime));
+		}
+		mesh.uv = uv;
+	}
+	public void Main()
+	{
+	}
+}
