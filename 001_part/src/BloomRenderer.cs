@@ -58,6 +58,7 @@ public class BloomRenderer : MonoBehaviour {
 		transform.localRotation = Quaternion.identity; 		
 		prevFilterColor = filterColor;
 		prevCutoffColor = cutoffColor;
+		bloomLayer = FindObjectOfType(typeof(RenderLayers)) as RenderLayers;
 	}
 	
 	/// <summary>

@@ -57,10 +57,38 @@ public class DialogManager : TSingleton<DialogManager> {
 
     }
 	
+    /// <summary>
+    /// True from a press that a dialog took until the next press, so the scene behind ignores it.
+    /// </summary>
+    private bool m_bPressCaptured = false;
+    public bool PressCaptured { get { return m_bPressCaptured; } }
+
     // Update is called once per frame
     void Update()
     {
+        // Presses go to the dialogs before anything else.
+        if (!PlatformInput.IsEnabled)
+            return;
 
+        Vector3 vPos = GameInput.GetPosition(0);
+        if (Input.GetMouseButtonDown(0))
+        {
+            m_bPressCaptured = EvMouseButtonDown(0, vPos);
+        }
+        else if (m_bPressCaptured && Input.GetMouseButton(0))
+        {
+            EvMouseButton(0, vPos);
+        }
+        else if (m_bPressCaptured && Input.GetMouseButtonUp(0))
+        {
+            // A click is a release on the dialog that was pressed.
+            RaycastHit hit;
+            bool bClicked = m_coFocusDialog && Physics.Raycast(_Camera.ScreenPointToRay(vPos), out hit, Mathf.Infinity, 1 << _DialogLayer) && hit.transform == m_coFocusDialog.transform;
+            EvMouseButtonUp(0, vPos, bClicked);
+        }
+
+        if (Input.GetKeyDown(KeyCode.Escape))
+            EvKeyBackPressed();
     }
 
     public void AddDialog(TDialog coNewDialog)

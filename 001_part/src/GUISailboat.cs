@@ -17,7 +17,7 @@ public class GUISailboat : GUIBase {
 	public GUIDialog3DScript DialogRanking;
 	public GUIDialog3DScript DialogMiniMap;
 	public static GUISailboat Instance { get {
-		if (s_Instance != null) s_Instance = FindObjectOfType(typeof(GUISailboat)) as GUISailboat;
+		if (s_Instance == null) s_Instance = FindObjectOfType(typeof(GUISailboat)) as GUISailboat;
 		return (GUISailboat)s_Instance;
 	}}
 	

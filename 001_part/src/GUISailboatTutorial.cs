@@ -34,8 +34,8 @@ public class GUISailboatTutorial : GUIBase
 	public GUIDialog3DScript DialogEnd;
 	public GUIDialog3DScript DialogPerfect;
 
-    public GUIRectC SpriteSpeed;
-    public GUIRectC SpriteMaxSpeed;
+    public GUIRect SpriteSpeed;
+    public GUIRect SpriteMaxSpeed;
     public SailboatPanel _PanelGame;
 
     public GameObject _PauseDialogSailType;

@@ -165,6 +165,7 @@ public class MainMenuCameraScript : MonoBehaviour
 		(this.MainDialog.CustomButtons[1] as Collider).gameObject.SetActive(false);
 
 		m_bWasUserInput = false;
+		StartCoroutine(StartMusic());
 		
 		if (Application.isEditor)
 		{

@@ -82,6 +82,7 @@ public class ManagedSound : MonoBehaviour
 	void Start()
 	{
 		Load();
+		if (PlayAfterLoad) Audio.Play();
 	}
 	
 	// -------------------------------------------------------------------------

@@ -1,0 +1,9 @@
+/// <summary>
+/// Default uses BloomRenderer.gaussKernelDefault.
+/// </summary>
+public enum BloomGaussKernel
+{
+	Default,
+	Medium,
+	Soft
+}

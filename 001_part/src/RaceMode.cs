@@ -1,0 +1,5 @@
+public enum RaceMode
+{
+	Regatta,
+	TimeAttack
+}

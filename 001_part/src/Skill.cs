@@ -1,0 +1,7 @@
+public enum Skill
+{
+	Sails,
+	Acceleration,
+	Speed,
+	Agility
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How the player steers; the wheel is the only control.
+/// </summary>
+public enum SteerControlMode
+{
+	Wheel
+}
