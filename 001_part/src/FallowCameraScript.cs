@@ -56,7 +56,7 @@ public class FallowCameraScript : MonoBehaviour
 			print (fWidth);
 		}
 		// Work out the height
-		Height = fWidth / Mathf.Tan(m_fFovX * Mathf.Deg2Rad);
+		Height = height_org = fWidth / Mathf.Tan(m_fFovX * Mathf.Deg2Rad);
 		
 		LookAtHelper.position		= new Vector3((rect.xMin + rect.xMax) / 2, 
 												 0, 
@@ -83,8 +83,8 @@ public class FallowCameraScript : MonoBehaviour
 		// it is captured once here.
 		m_fFovX = camera.fov / camera.aspect;
 		m_Camera = camera;
-		// The base height from the inspector. LateUpdate adds extra_height to it each frame, and
-		// LookAtRect's Height is overwritten by this.
+		// The base height from the inspector (or LookAtRect). LateUpdate adds extra_height to it
+		// each frame.
 		height_org = Height;
 	}
 	
