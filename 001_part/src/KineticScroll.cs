@@ -59,7 +59,12 @@ public class KineticScroll : MonoBehaviour
 	
 	void Update()
 	{
-		if (PlatformInput.IsEnabled && Input.GetMouseButtonDown(0)) m_bDragging = IsUnder(Input.mousePosition);
+		if (PlatformInput.IsEnabled && Input.GetMouseButtonDown(0))
+		{
+			// A drag starts where it is pressed.
+			m_bDragging = IsUnder(Input.mousePosition);
+			m_LastMouse = Input.mousePosition;
+		}
 		if (m_bDragging && Input.GetMouseButton(0))
 		{
 			WantedScroll = m_fWantedScroll + (Input.mousePosition - m_LastMouse).y * DragSensitivity;

@@ -441,6 +441,8 @@ public class MainMenuCameraScript : MonoBehaviour
 				
 			case Dialog.Mode:
 				{
+					// The hire-sailor popup (ModeDialog disabled) is on the mode screen: it closes as No.
+					if (ModeDialog.enabled == false) { HideSailor_Dialog(); break; }
 					ModeDialog.Result = GUIDialogResult.No;
 					ModeDialog_ButtonClicked(ModeDialog);
 				}
