@@ -66,20 +66,21 @@ public class DialogManager : TSingleton<DialogManager> {
     // Update is called once per frame
     void Update()
     {
-        // Presses go to the dialogs before anything else.
+        // Presses go to the dialogs before anything else; the first touch counts as the mouse.
         if (!PlatformInput.IsEnabled)
             return;
 
         Vector3 vPos = GameInput.GetPosition(0);
-        if (Input.GetMouseButtonDown(0))
+        TouchPhase ePhase = Input.touchCount > 0 ? Input.GetTouch(0).phase : TouchPhase.Canceled;
+        if (Input.GetMouseButtonDown(0) || ePhase == TouchPhase.Began)
         {
             m_bPressCaptured = EvMouseButtonDown(0, vPos);
         }
-        else if (m_bPressCaptured && Input.GetMouseButton(0))
+        else if (m_bPressCaptured && (Input.GetMouseButton(0) || ePhase == TouchPhase.Moved || ePhase == TouchPhase.Stationary))
         {
             EvMouseButton(0, vPos);
         }
-        else if (m_bPressCaptured && Input.GetMouseButtonUp(0))
+        else if (m_bPressCaptured && (Input.GetMouseButtonUp(0) || ePhase == TouchPhase.Ended))
         {
             // A click is a release on the dialog that was pressed.
             RaycastHit hit;

@@ -95,7 +95,7 @@ public class TDialog : MonoBehaviour
 		foreach (Collider child in GetComponentsInChildren<Collider>())
 		{
 			RaycastHit hit;
-			if (child.transform != transform && child.enabled && child.gameObject.activeInHierarchy && child.Raycast(ray, out hit, fDistance))
+			if (child.transform != transform && child.Raycast(ray, out hit, fDistance))
 			{
 				button = child;
 				fDistance = hit.distance;
