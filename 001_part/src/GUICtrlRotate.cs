@@ -38,6 +38,8 @@ public class GUICtrlRotate : MonoBehaviour
 			Camera cam = GUICamera != null ? GUICamera : Camera.main;
 			RaycastHit hit;
 			m_bDragging = collider != null && collider.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity);
+			// A drag starts where it is pressed.
+			m_LastMouse = Input.mousePosition;
 		}
 		if (m_bDragging && Input.GetMouseButton(0))
 		{

@@ -112,11 +112,13 @@ public class GUIDialog3DScript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Shows the dialog with all its children, or only its own object when recursive is false.
+	/// Shows the dialog with all its children, or only its own object when recursive is false. A
+	/// shown dialog takes clicks, even one the pause menu had disabled.
 	/// </summary>
 	public void Show(bool recursive)
 	{
 		ClearResult();
+		enabled = true;
 		if (recursive) gameObject.SetActiveRecursively(true);
 		else gameObject.active = true;
 	}

@@ -85,6 +85,20 @@ public class GUISailboatTutorial : GUIBase
     }
     
     /// <summary>
+    /// The pause button of the in-game dialog, or Escape, opens the pause menu. The menu hides the
+    /// button until it closes, so one runs at a time.
+    /// </summary>
+    void Update()
+    {
+        Collider pressed = DialogInGame.PressedButton;
+        if ( _PauseBtn.active && ( ( pressed != null && pressed.gameObject == _PauseBtn ) || Input.GetKeyDown( KeyCode.Escape ) ) )
+        {
+            DialogInGame.ClearResult();
+            StartCoroutine( GetPauseState( DialogPause ) );
+        }
+    }
+    
+    /// <summary>
     /// Level 0 trains sailing with only the speed controller shown. Any other level trains steering
     /// with only the wheel.
     /// </summary>
