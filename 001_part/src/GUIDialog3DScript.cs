@@ -91,19 +91,7 @@ public class GUIDialog3DScript : MonoBehaviour
 	private Collider GetButtonAt(Vector3 screenPoint)
 	{
 		Camera cam = GUICamera != null ? GUICamera : Camera.main;
-		Ray ray = cam.ScreenPointToRay(screenPoint);
-		Collider nearest = null;
-		float distance = Mathf.Infinity;
-		foreach (Collider button in GetComponentsInChildren<Collider>())
-		{
-			RaycastHit hit;
-			if (button.enabled && button.gameObject.activeInHierarchy && button.Raycast(ray, out hit, distance))
-			{
-				nearest = button;
-				distance = hit.distance;
-			}
-		}
-		return nearest;
+		return Util.RaycastChildren(transform, cam.ScreenPointToRay(screenPoint));
 	}
 	
 	public void Show()

@@ -94,7 +94,7 @@ public class KineticScroll : MonoBehaviour
 		foreach (Collider area in GetComponentsInChildren<Collider>())
 		{
 			RaycastHit hit;
-			if (area.enabled && area.Raycast(ray, out hit, Mathf.Infinity)) return true;
+			if (area.Raycast(ray, out hit, Mathf.Infinity)) return true;
 		}
 		return false;
 	}

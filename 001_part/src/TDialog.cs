@@ -89,18 +89,7 @@ public class TDialog : MonoBehaviour
 	/// </summary>
 	public virtual void EvMouseClick(int nID, Vector3 vPos, Camera coCamera)
 	{
-		Ray ray = coCamera.ScreenPointToRay(vPos);
-		Collider button = null;
-		float fDistance = Mathf.Infinity;
-		foreach (Collider child in GetComponentsInChildren<Collider>())
-		{
-			RaycastHit hit;
-			if (child.transform != transform && child.Raycast(ray, out hit, fDistance))
-			{
-				button = child;
-				fDistance = hit.distance;
-			}
-		}
+		Collider button = Util.RaycastChildren(transform, coCamera.ScreenPointToRay(vPos));
 		if (button != null) ButtonPressed(button.name);
 	}
 }

@@ -28,6 +28,25 @@ public static class Util
 		return null;
 	}
 	
+	/// <summary>
+	/// The nearest collider under root, other than root's own, that the ray hits; null when none.
+	/// </summary>
+	public static Collider RaycastChildren(Transform root, Ray ray)
+	{
+		Collider nearest = null;
+		float distance = Mathf.Infinity;
+		foreach (Collider child in root.GetComponentsInChildren<Collider>())
+		{
+			RaycastHit hit;
+			if (child.transform != root && child.Raycast(ray, out hit, distance))
+			{
+				nearest = child;
+				distance = hit.distance;
+			}
+		}
+		return nearest;
+	}
+	
 	public static Object FindObjectOfType(System.Type type)
 	{
 		return Object.FindObjectOfType(type);
