@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The race course: the buoys in the order they are passed. The race starts with Begin, and
-/// passing the last buoy finishes it.
+/// The race course: the buoys in the order they are passed. Passing the first, the start line,
+/// starts the race, and passing the last finishes it.
 /// </summary>
 [AddComponentMenu("Scripts/Sailboat/SailboatLevel")]
 public class SailboatLevel : MonoBehaviour
@@ -44,13 +44,9 @@ public class SailboatLevel : MonoBehaviour
 		get { return m_fStartTime; }
 	}
 	
-	public void Begin()
-	{
-		m_fStartTime = Time.time;
-	}
-	
 	public void CheckpointPassed()
 	{
+		if (m_nCurrentCheckpointNo == 0) m_fStartTime = Time.time;
 		m_nCurrentCheckpointNo++;
 		if (m_nCurrentCheckpointNo == Checkpoints.Length && EventFinished != null) EventFinished(Time.time - m_fStartTime);
 	}

@@ -14,7 +14,6 @@ public class SailboatTutorialMainLoop : MonoBehaviour
 	
 	void Start()
 	{
-		SailboatLevel.Current.Begin();
 		if (EventStartGame != null) EventStartGame();
 	}
 	

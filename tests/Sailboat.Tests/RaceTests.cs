@@ -92,11 +92,13 @@ public class RaceTests : TestBase
 
 		Run(1);
 		Assert.Equal("0:00.00", panel.TextTime.text);
-		level.Begin();
+		// The buoy to port of a boat heading +x is at 270 degrees; passing it, the start, starts the clock.
+		Assert.InRange(Mathf.DeltaAngle(arrow.transform.localEulerAngles.y, 270), -1, 1);
+		RaceScene.Pass(level.Checkpoints[0], boat);
 		Run(1);
 		Assert.Equal(GlobalGameData.FormatTime(Time.time - level.StartTime), panel.TextTime.text);
-		// The buoy to port of a boat heading +x is at 270 degrees.
-		Assert.InRange(Mathf.DeltaAngle(arrow.transform.localEulerAngles.y, 270), -1, 1);
+		Assert.InRange(Mathf.DeltaAngle(arrow.transform.localEulerAngles.y, 90), -1, 1);
+		Assert.False(dialog.gameObject.activeSelf);
 
 		// Into the wind: the warning waits SailingUpwindDelay (3 s), and leaving hides it.
 		boat.transform.rotation = Quaternion.identity;
@@ -111,7 +113,7 @@ public class RaceTests : TestBase
 		// Only the current buoy counts; buoys 1 and 2 of 4 pop up n/2.
 		string popups = "";
 		float finish = 0;
-		for (int i = 0; i < 4; i++)
+		for (int i = 1; i < 4; i++)
 		{
 			dialog.Close();
 			RaceScene.Pass(level.Checkpoints[(i + 1) % 4], boat);
@@ -119,9 +121,8 @@ public class RaceTests : TestBase
 			finish = Time.time - level.StartTime;
 			Run(1);
 			popups += (dialog.gameObject.activeSelf ? label.text : "-") + " ";
-			if (i == 0) Assert.InRange(Mathf.DeltaAngle(arrow.transform.localEulerAngles.y, 90), -1, 1);
 		}
-		Assert.Equal("- 1/2 2/2 - ", popups);
+		Assert.Equal("1/2 2/2 - ", popups);
 		// The finish froze the clock on the race time.
 		Assert.Equal(GlobalGameData.FormatTime(finish), panel.TextTime.text);
 
