@@ -23,15 +23,20 @@ public class SailboatLevelInfo
 		RaceMode = raceMode;
 	}
 	
+	private static string PointsKey(GameMode mode, int levelNo)
+	{
+		return "Points_" + mode + "_" + levelNo;
+	}
+	
 	public int Points
 	{
-		get { return PlayerPrefs.GetInt("Points_" + Mode + "_" + LevelNo, 0); }
-		set { PlayerPrefs.SetInt("Points_" + Mode + "_" + LevelNo, value); }
+		get { return PlayerPrefs.GetInt(PointsKey(Mode, LevelNo), 0); }
+		set { PlayerPrefs.SetInt(PointsKey(Mode, LevelNo), value); }
 	}
 	
 	public bool IsAvailable
 	{
-		get { return LevelNo == 0 || new SailboatLevelInfo(Mode, LevelNo - 1, null, null, RaceMode).Points > 0; }
+		get { return LevelNo == 0 || PlayerPrefs.GetInt(PointsKey(Mode, LevelNo - 1), 0) > 0; }
 	}
 	
 	public Description GetDescription()

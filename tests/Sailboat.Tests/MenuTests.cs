@@ -119,12 +119,7 @@ public class MenuTests : TestBase
 		Tap(levels[3]);
 		Assert.Equal("", Application.loadedLevelName);
 		// A drag scrolls the list by its own length, however far the last click was.
-		Input.SetMousePosition(m.camera.WorldToScreenPoint(levels[1].transform.position));
-		Input.SetMouseButton(0, true);
-		Engine.Step(1f / 60f);
-		Input.SetMousePosition(Input.mousePosition + new Vector3(0, 100, 0));
-		Run(0.1f);
-		Input.SetMouseButton(0, false);
+		Drag(levels[1], new Vector3(0, 100, 0), m.camera);
 		Run(1f);
 		Assert.Equal(1f, m.LevelDialog.Scroll.CurrentScroll, 2);
 		Tap(levels[0]);

@@ -45,19 +45,6 @@ static class RaceScene
 	public static TextMesh Text(string name, Component parent, string text = "") { var t = Add<TextMesh>(name, parent); t.text = text; return t; }
 
 	public static void Pass(SailboatBouyCheckpoint buoy, Boat boat) => buoy.SendMessage("OnTriggerStay", boat.collider);
-
-	/// <summary>Presses on the control, moves by the offset and holds a while, then releases.</summary>
-	public static void Drag(Component c, Vector3 move, Camera cam)
-	{
-		var p = cam.WorldToScreenPoint(c.transform.position);
-		Input.SetMousePosition(p);
-		Input.SetMouseButton(0, true);
-		Engine.Step(1 / 60f);
-		Input.SetMousePosition(p + move);
-		for (int i = 0; i < 10; i++) Engine.Step(1 / 60f);
-		Input.SetMouseButton(0, false);
-		Engine.Step(1 / 60f);
-	}
 }
 
 public class RaceTests : TestBase
@@ -144,16 +131,16 @@ public class RaceTests : TestBase
 		wheel.Ctrl = RaceScene.Obj("Ctrl", wheel, 3, 0, true).AddComponent<GUICtrlRotate>();
 		Run(0.1f);
 
-		RaceScene.Drag(sail.Slider, new Vector3(0, 50), cam);
+		Drag(sail.Slider, new Vector3(0, 50), cam);
 		Assert.InRange(boat.Sail, 0.1f, 0.45f);
 		Run(1);
 		Assert.Equal(0.5f, boat.Sail, 2);
-		RaceScene.Drag(wheel.Ctrl, new Vector3(40, 0), cam);
+		Drag(wheel.Ctrl, new Vector3(40, 0), cam);
 		Assert.Equal(20f / 90f, boat.Rudder, 3);
 
 		sail.Enabled = wheel.Enabled = false;
-		RaceScene.Drag(sail.Slider, new Vector3(0, 50), cam);
-		RaceScene.Drag(wheel.Ctrl, new Vector3(40, 0), cam);
+		Drag(sail.Slider, new Vector3(0, 50), cam);
+		Drag(wheel.Ctrl, new Vector3(40, 0), cam);
 		Run(1);
 		Assert.Equal(0.5f, boat.Sail, 2);
 		Assert.Equal(20f / 90f, boat.Rudder, 3);

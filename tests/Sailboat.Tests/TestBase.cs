@@ -32,4 +32,19 @@ public abstract class TestBase
 		Input.SetMouseButton(0, false);
 		Engine.Step(1f / 60f);
 	}
+	
+	/// <summary>
+	/// Presses on the object, moves by the offset and holds a while, then releases.
+	/// </summary>
+	protected static void Drag(Component target, Vector3 move, Camera camera)
+	{
+		Vector3 p = camera.WorldToScreenPoint(target.transform.position);
+		Input.SetMousePosition(p);
+		Input.SetMouseButton(0, true);
+		Engine.Step(1f / 60f);
+		Input.SetMousePosition(p + move);
+		Run(10f / 60f);
+		Input.SetMouseButton(0, false);
+		Engine.Step(1f / 60f);
+	}
 }
