@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Scrolls Target along Direction. CurrentScroll eases toward WantedScroll, which stays within 0
-/// and MaxScroll; a drag that starts on a collider under this object moves WantedScroll.
+/// and MaxScroll; a drag along Direction that starts on a collider under this object moves
+/// WantedScroll.
 /// </summary>
 [AddComponentMenu("Scripts/GUI/KineticScroll")]
 public class KineticScroll : MonoBehaviour
@@ -67,7 +68,7 @@ public class KineticScroll : MonoBehaviour
 		}
 		if (m_bDragging && Input.GetMouseButton(0))
 		{
-			WantedScroll = m_fWantedScroll + (Input.mousePosition - m_LastMouse).y * DragSensitivity;
+			WantedScroll = m_fWantedScroll + Vector3.Dot(Input.mousePosition - m_LastMouse, Direction.normalized) * DragSensitivity;
 		}
 		else if (m_bDragging)
 		{

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The race's game panel: the clock and the controllers of the chosen speed and steer modes.
-/// The level's finish stops the clock on the race time.
+/// The race's game panel: the clock and the controllers of the speed and steer modes chosen in the
+/// options. The hired sailor takes the sail, and its controller is hidden. The level's finish stops
+/// the clock on the race time.
 /// </summary>
 [AddComponentMenu("Scripts/GUI/GamePanel/SailboatPanel")]
 public class SailboatPanel : SailboatGamePanel
@@ -46,6 +47,18 @@ public class SailboatPanel : SailboatGamePanel
 	public bool Visible
 	{
 		set { gameObject.SetActiveRecursively(value); }
+	}
+	
+	public override void Awake()
+	{
+		base.Awake();
+		SpeedMode = SailboatPrefs.SpeedControlMode;
+		SteerMode = SailboatPrefs.SteerControlMode;
+		if (SailboatPrefs.ForcedAutoSail)
+		{
+			m_Data.ModeInfo.SailEnabled = false;
+			m_SpeedController.gameObject.SetActiveRecursively(false);
+		}
 	}
 	
 	public override void Start()

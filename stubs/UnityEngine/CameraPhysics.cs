@@ -1,4 +1,5 @@
-// Plain stand-in for the Unity engine: Camera (perspective projection over the screen), rays, colliders, ray casts, Rigidbody and Collision.
+// Plain stand-in for the Unity engine: Camera (perspective projection over the screen), rays, colliders, ray casts, Rigidbody and Collision,
+// and each frame's physics: bodies move by their velocities; trigger and collision messages come from boxes compared by their world bounds.
 using System;
 using System.Collections.Generic;
 
@@ -125,6 +126,70 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+
+		/// <summary>
+		/// Not Unity API: a frame's physics, run by Engine.Step after FixedUpdate. A non-kinematic body moves by its velocity and turns by
+		/// its angular velocity (radians a second). Then, for each pair of enabled boxes on active objects, one with a rigidbody (on its
+		/// object), whose world bounds overlap: with a trigger, both objects get OnTriggerStay(the other collider); two solid ones get
+		/// OnCollisionEnter(Collision) when they start to overlap and OnCollisionExit when they stop, the Collision naming the other.
+		/// </summary>
+		internal static void Simulate(float deltaTime)
+		{
+			foreach (var body in Engine.Live<Rigidbody>())
+			{
+				if (body.isKinematic) continue;
+				var t = body.transform;
+				t.position += body.velocity * deltaTime;
+				float w = body.angularVelocity.magnitude;
+				if (w > 0f) t.rotation = Quaternion.AngleAxis(w * deltaTime * Mathf.Rad2Deg, body.angularVelocity / w) * t.rotation;
+			}
+			var boxes = new List<BoxCollider>(Engine.Live<BoxCollider>()).FindAll(c => c.enabled);
+			var bodies = boxes.ConvertAll(c => c.GetComponent<Rigidbody>());
+			var bounds = boxes.ConvertAll(WorldBounds);
+			var touching = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < boxes.Count; i++)
+				for (int j = 0; bodies[i] != null && j < boxes.Count; j++)
+				{
+					// a pair of two bodies is taken once, from its first
+					if (bodies[j] == bodies[i] || (bodies[j] != null && j < i) || !Overlap(bounds[i], bounds[j])) continue;
+					Collider a = boxes[i], b = boxes[j];
+					if (a.isTrigger || b.isTrigger) { Send(a, "OnTriggerStay", b); Send(b, "OnTriggerStay", a); }
+					else touching.Add((a, b));
+				}
+			foreach (var pair in touching) if (!s_Touching.Contains(pair)) Contact(pair, "OnCollisionEnter");
+			foreach (var pair in s_Touching) if (!touching.Contains(pair)) Contact(pair, "OnCollisionExit");
+			s_Touching = touching;
+		}
+
+		static (Vector3 min, Vector3 max) WorldBounds(BoxCollider box)
+		{
+			var m = box.transform.localToWorldMatrix;
+			Vector3 min = Vector3.one * float.PositiveInfinity, max = -min;
+			for (int corner = 0; corner < 8; corner++)
+			{
+				var p = m.MultiplyPoint3x4(box.center + Vector3.Scale(box.size * 0.5f, new Vector3((corner & 1) * 2 - 1, (corner & 2) - 1, (corner & 4) / 2 - 1)));
+				for (int k = 0; k < 3; k++) { min[k] = Math.Min(min[k], p[k]); max[k] = Math.Max(max[k], p[k]); }
+			}
+			return (min, max);
+		}
+
+		static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
+		{
+			for (int k = 0; k < 3; k++) if (a.max[k] < b.min[k] || b.max[k] < a.min[k]) return false;
+			return true;
+		}
+
+		static void Send(Collider to, string message, object arg) => Engine.SendMessage(to.gameObject, message, arg, true, SendMessageOptions.DontRequireReceiver);
+
+		// a destroyed collider gets no message
+		static void Contact((Collider a, Collider b) pair, string message)
+		{
+			if (!pair.a || !pair.b) return;
+			Send(pair.a, message, new Collision(pair.b) { rigidbody = pair.b.GetComponent<Rigidbody>() });
+			Send(pair.b, message, new Collision(pair.a) { rigidbody = pair.a.GetComponent<Rigidbody>() });
+		}
+
 		/// <summary>The nearest hit among enabled colliders on active objects whose layer is in the mask (default: all).</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = -1)
 		{
@@ -141,7 +206,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = -1) => Raycast(ray, out _, distance, layerMask);
 	}
 
-	/// <summary>Holds velocities; the stand-in does not move bodies.</summary>
+	/// <summary>Moved by its velocities each frame unless kinematic (Physics.Simulate).</summary>
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
@@ -149,7 +214,7 @@ namespace UnityEngine
 		public bool isKinematic { get; set; }
 	}
 
-	/// <summary>What OnCollisionEnter/Exit receive: a host or test builds one and sends it with SendMessage.</summary>
+	/// <summary>What OnCollisionEnter/Exit receive from Physics.Simulate.</summary>
 	public class Collision
 	{
 		GameObject m_GameObject;

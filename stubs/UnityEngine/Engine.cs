@@ -1,4 +1,4 @@
-// Plain stand-in for the Unity engine: the frame loop a host drives (Engine.Step/Reset), messages by reflection, coroutines, activation, Destroy and Instantiate.
+// Plain stand-in for the Unity engine: the frame loop a host drives (Engine.Step/Unload/Reset), messages by reflection, coroutines, activation, Destroy and Instantiate.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,7 +23,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// One frame: time advances by deltaTime * Time.timeScale; Start (once, for enabled scripts on active objects),
-		/// FixedUpdate, Update, coroutines, animations, LateUpdate, OnPreRender/OnPostRender on each enabled camera's
+		/// FixedUpdate, physics (Physics.Simulate), Update, coroutines, animations, LateUpdate, OnPreRender/OnPostRender on each enabled camera's
 		/// object (by depth), then due Destroys; last, this frame's input is cleared.
 		/// </summary>
 		public static void Step(float deltaTime)
@@ -37,6 +37,7 @@ namespace UnityEngine
 				var scripts = new List<MonoBehaviour>(Live<MonoBehaviour>());
 				foreach (var b in scripts) if (b.m_Live && !b.m_Started) { b.m_Started = true; Send(b, "Start"); }
 				foreach (var b in scripts) if (b.m_Live && b.m_Started) Send(b, "FixedUpdate");
+				Guard(() => Physics.Simulate(Time.deltaTime));
 				foreach (var b in scripts) if (b.m_Live && b.m_Started) Send(b, "Update");
 				foreach (var c in s_Coroutines.ToArray())
 					if (!c.m_Done && c.m_Frame < Time.frameCount && c.m_Wait switch
@@ -72,13 +73,20 @@ namespace UnityEngine
 			error?.Throw();
 		}
 
-		/// <summary>Destroys every object (OnDisable/OnDestroy sent, their exceptions ignored) and resets time, input, prefs, screen, application and the records.</summary>
-		public static void Reset()
+		/// <summary>Destroys every object, as loading a scene does (OnDisable/OnDestroy sent, their exceptions ignored).</summary>
+		public static void Unload()
 		{
 			s_Resetting = true;
 			try { foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed && go.m_Transform.m_Parent == null) Guard(() => DestroyNow(go)); }
 			finally { s_Resetting = false; }
-			s_Objects.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_Error = null;
+			s_Objects.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear();
+		}
+
+		/// <summary>Unloads every object and resets time, input, prefs, screen, application and the records.</summary>
+		public static void Reset()
+		{
+			Unload();
+			s_Error = null;
 			Time.ResetAll(); Input.ResetAll(); Screen.ResetAll(); Application.ResetAll(); Social.ResetAll(); Shader.ResetAll(); PlayerPrefs.DeleteAll();
 			Graphics.Blits.Clear(); Graphics.DrawMeshCalls.Clear();
 			AudioListener.volume = 1f; AudioListener.pause = false; RenderTexture.active = null; Camera.current = null;
