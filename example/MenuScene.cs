@@ -155,7 +155,7 @@ public static class MenuScene
 	/// <summary>
 	/// A child object at a local position.
 	/// </summary>
-	static Transform Node(string name, Transform parent, float x = 0, float y = 0)
+	internal static Transform Node(string name, Transform parent, float x = 0, float y = 0)
 	{
 		Transform t = new GameObject(name).transform;
 		t.parent = parent;
@@ -165,7 +165,7 @@ public static class MenuScene
 		return t;
 	}
 
-	static TextMesh Label(string name, Transform parent, string text, float x = 0, float y = 0)
+	internal static TextMesh Label(string name, Transform parent, string text, float x = 0, float y = 0)
 	{
 		Transform t = parent.Find(name) ?? Node(name, parent, x, y);
 		TextMesh mesh = t.gameObject.AddComponent<TextMesh>();
@@ -173,7 +173,7 @@ public static class MenuScene
 		return mesh;
 	}
 
-	static Collider Button(string name, Transform parent, float x, float y, float width = 1.6f, float height = 0.5f)
+	internal static Collider Button(string name, Transform parent, float x, float y, float width = 1.6f, float height = 0.5f)
 	{
 		BoxCollider box = Node(name, parent, x, y).gameObject.AddComponent<BoxCollider>();
 		box.size = new Vector3(width, height, 0.1f);
@@ -198,7 +198,7 @@ public static class MenuScene
 	/// <summary>
 	/// A blank mesh with a renderer: a hull, a bar or a board.
 	/// </summary>
-	static Transform Placeholder(string name, Transform parent, float x, float y)
+	internal static Transform Placeholder(string name, Transform parent, float x, float y)
 	{
 		Transform t = Node(name, parent, x, y);
 		t.gameObject.AddComponent<MeshFilter>().mesh = new Mesh();

@@ -1,31 +1,58 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Plays the engine's part for the main menu: builds the scene, runs frames at 60 fps and takes
-/// one input line at a time. A button's name or path is clicked through the camera, a key name
-/// (Escape, Return, ...) is pressed, any other text is typed; a second of frames follows each line.
+/// Plays the engine's part: builds the main menu scene, and the scene of each level the game loads,
+/// runs frames at 60 fps and takes one input line at a time. A button's name or path is clicked
+/// through the camera, a key name (Escape, Return, ...) is pressed, "drag NAME DX DY" drags a control
+/// by DX, DY pixels, "wait N" runs N seconds, any other text is typed; a second of frames follows
+/// each line but wait's.
 /// </summary>
 public static class Program
 {
 	const float Frame = 1f / 60f;
 
+	/// <summary>The menu, while it is the scene.</summary>
+	public static MainMenuCameraScript Menu;
+	/// <summary>The level, while it is the scene.</summary>
+	public static LevelScene Level;
+
 	public static int Main()
 	{
-		MainMenuCameraScript menu = MenuScene.Build();
+		Load(GlobalGameData.MenuScene);
 		Run(3f);
 		string line;
 		while (!Application.isQuitting && (line = Console.ReadLine()) != null)
 		{
 			line = line.Trim();
 			if (line.Length == 0) continue;
-			Collider button = Find(line, menu.camera);
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			Camera camera = Menu != null ? Menu.camera : Level.GUICamera;
+			Collider button = Find(words[0] == "drag" && words.Length == 4 ? words[1] : line, camera);
 			KeyCode key;
+			float seconds;
+			if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+			{
+				Run(seconds);
+				Console.WriteLine("> " + line + ": " + Status());
+				continue;
+			}
 			if (button != null)
 			{
-				Input.SetMousePosition(menu.camera.WorldToScreenPoint(button.transform.position));
+				Vector3 at = camera.WorldToScreenPoint(button.transform.position);
+				Input.SetMousePosition(at);
 				Input.SetMouseButton(0, true);
 				Step();
+				if (words.Length == 4)
+				{
+					Vector3 move = new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+					for (int i = 1; i <= 10; i++)
+					{
+						Input.SetMousePosition(at + move * (i / 10f));
+						Step();
+					}
+				}
 				Input.SetMouseButton(0, false);
 			}
 			else if (char.IsLetter(line[0]) && Enum.TryParse(line, out key) && Enum.IsDefined(typeof(KeyCode), key))
@@ -36,7 +63,7 @@ public static class Program
 			}
 			else Input.Type(line);
 			Run(1f);
-			Console.WriteLine("> " + line + ": camera " + Where(menu));
+			Console.WriteLine("> " + line + ": " + Status());
 		}
 		return 0;
 	}
@@ -47,12 +74,37 @@ public static class Program
 	}
 
 	/// <summary>
-	/// One frame; a script's exception is printed and the frames go on.
+	/// One frame; a script's exception is printed and the frames go on. A level the game loaded in
+	/// the frame is loaded after it.
 	/// </summary>
-	static void Step()
+	public static void Step()
 	{
 		try { Engine.Step(Frame); }
 		catch (Exception e) { Console.WriteLine("Exception: " + e.Message); }
+		string scene = Application.TakeLevelToLoad();
+		if (scene != null) Load(scene);
+	}
+
+	/// <summary>
+	/// Destroys the scene and builds the named one: the menu, a tutorial level or a race level. A name
+	/// that no level has keeps the scene.
+	/// </summary>
+	public static void Load(string scene)
+	{
+		SailboatLevelInfo level = null;
+		foreach (GameMode mode in Enum.GetValues(typeof(GameMode)))
+		{
+			SailboatModeInfo info = SailboatLevelsSettings.Instance[mode];
+			for (int i = 0; info != null && i < info.LevelsNo; i++) if (info[i].SceneName == scene) level = info[i];
+		}
+		if (scene != GlobalGameData.MenuScene && level == null)
+		{
+			Console.WriteLine("No scene " + scene + ": the scene stays.");
+			return;
+		}
+		Engine.Unload();
+		Menu = level == null ? MenuScene.Build() : null;
+		Level = level != null ? LevelScene.Build(level.Mode == GameMode.Tutorial) : null;
 	}
 
 	/// <summary>
@@ -73,6 +125,23 @@ public static class Program
 			if (d < best) { best = d; found = c; }
 		}
 		return found;
+	}
+
+	/// <summary>
+	/// In the menu, where the camera is; in a level, the boat, the clock (the race's time while the
+	/// panel is hidden), the next buoy and the open dialogs.
+	/// </summary>
+	static string Status()
+	{
+		if (Menu != null) return "camera " + Where(Menu);
+		SailboatLevel level = Level.Level;
+		Rigidbody body = Level.Boat.rigidbody;
+		string clock = Level.Panel.gameObject.activeInHierarchy ? Level.Panel.TextTime.text
+			: GlobalGameData.FormatTime(level.StartTime > 0f ? Time.time - level.StartTime : 0f);
+		string open = "";
+		foreach (GUIDialog3DScript dialog in Level.GUI.GetDialogs()) if (dialog && dialog.gameObject.activeSelf) open += " " + dialog.name;
+		return string.Format(CultureInfo.InvariantCulture, "boat at ({0:0.0}, {1:0.0}) speed {2:0.0} heading {3:0}, clock {4}, buoys passed {5}/{6}, open:{7}",
+			body.transform.position.x, body.transform.position.z, body.velocity.magnitude, Level.Boat.transform.eulerAngles.y, clock, level.CurrentCheckpointNo, level.CheckpointsCount, open);
 	}
 
 	/// <summary>

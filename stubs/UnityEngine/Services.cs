@@ -100,7 +100,7 @@ namespace UnityEngine
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-	/// <summary>OpenURL, LoadLevel and Quit print a line and keep the last value for the host to read; no scene is unloaded.</summary>
+	/// <summary>OpenURL, LoadLevel and Quit print a line and keep the last value for the host to read; the host loads the scene.</summary>
 	public static class Application
 	{
 		/// <summary>Default: Data under the current directory.</summary>
@@ -114,7 +114,10 @@ namespace UnityEngine
 		public static bool isQuitting { get; private set; }
 		static Application() => ResetAll();
 		public static void OpenURL(string url) { lastOpenedURL = url; Console.WriteLine("OpenURL: " + url); }
-		public static void LoadLevel(string name) { loadedLevelName = name; loadedLevel = -1; Console.WriteLine("LoadLevel: " + name); }
+		/// <summary>Not Unity API: the level that LoadLevel(string) asked for since the host last took it, or null.</summary>
+		public static string TakeLevelToLoad() { var name = s_LevelToLoad; s_LevelToLoad = null; return name; }
+		static string s_LevelToLoad;
+		public static void LoadLevel(string name) { loadedLevelName = s_LevelToLoad = name; loadedLevel = -1; Console.WriteLine("LoadLevel: " + name); }
 		public static void LoadLevel(int index) { loadedLevel = index; loadedLevelName = null; Console.WriteLine("LoadLevel: " + index); }
 		public static void Quit() { isQuitting = true; Console.WriteLine("Quit"); }
 		internal static void ResetAll()
@@ -123,7 +126,7 @@ namespace UnityEngine
 			persistentDataPath = Path.Combine(Environment.CurrentDirectory, "PersistentData");
 			isEditor = false;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			lastOpenedURL = null; loadedLevelName = ""; loadedLevel = 0; isQuitting = false;
+			lastOpenedURL = s_LevelToLoad = null; loadedLevelName = ""; loadedLevel = 0; isQuitting = false;
 		}
 	}
 

@@ -25,13 +25,18 @@ public class CameraTests : TestBase
 		for (int i = 0; i < 60; i++) { f.LookAt.position += Vector3.right; Engine.Step(1f / 60f); }
 		Assert.True(Vector3.Distance(new Vector3(60, 5, -10), go.transform.position) < 0.01f);
 
-		// a CameraUP trigger 20 units away weighs 0.5 of 30; it wears off once left
+		// inside a CameraUP trigger 20 units away the camera's box weighs 0.5 of 30; it wears off once left
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<Rigidbody>().isKinematic = true;
 		var up = Make<BoxCollider>("Up");
 		up.tag = "CameraUP";
+		up.isTrigger = true;
+		up.size = new Vector3(10, 100, 44);
 		up.transform.position = new Vector3(60, 0, 10);
-		for (int i = 0; i < 60; i++) { go.SendMessage("OnTriggerStay", up); Engine.Step(1f / 60f); }
+		Run(1);
 		Assert.Equal(20f, f.Height, 2);
 		Assert.Equal(20f, go.transform.position.y, 1);
+		up.enabled = false;
 		Run(2);
 		Assert.Equal(5f, f.Height, 2);
 

@@ -2,180 +2,168 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Builds a race scene's objects: a GUI camera at z -10 sees buttons at z 0.
+/// The race, through the host's race scene: the boat sails under its own sheet and rudder, set by
+/// drags through the HUD camera, and the stand-in's physics reaches the buoys and other boats.
 /// </summary>
-static class RaceScene
-{
-	public static GameObject Obj(string name, Component parent = null, float x = 0, float y = 0, bool button = false)
-	{
-		var go = new GameObject(name);
-		if (parent) go.transform.parent = parent.transform;
-		go.transform.localPosition = new Vector3(x, y, 0);
-		if (button) go.AddComponent<BoxCollider>();
-		return go;
-	}
-
-	public static T Add<T>(string name, Component parent = null, float x = 0, float y = 0) where T : Component => Obj(name, parent, x, y).AddComponent<T>();
-
-	public static Camera Cam()
-	{
-		var cam = Add<Camera>("Camera");
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0, 0, -10);
-		return cam;
-	}
-
-	/// <summary>The player's boat, across the wind (it blows to -z).</summary>
-	public static Boat Boat()
-	{
-		var boat = Add<Boat>("Boat");
-		boat.gameObject.AddComponent<Rigidbody>();
-		boat.gameObject.AddComponent<BoxCollider>();
-		boat.transform.rotation = Quaternion.Euler(0, 90, 0);
-		return boat;
-	}
-
-	public static SailboatLevel Level(params Vector3[] buoys)
-	{
-		var level = Add<SailboatLevel>("Level");
-		level.Checkpoints = System.Array.ConvertAll(buoys, p => { var b = Add<SailboatBouyCheckpoint>("Buoy", level); b.transform.position = p; return b; });
-		return level;
-	}
-
-	public static TextMesh Text(string name, Component parent, string text = "") { var t = Add<TextMesh>(name, parent); t.text = text; return t; }
-
-	public static void Pass(SailboatBouyCheckpoint buoy, Boat boat) => buoy.SendMessage("OnTriggerStay", boat.collider);
-}
-
 public class RaceTests : TestBase
 {
-	readonly Camera cam;
-	readonly Boat boat;
+	LevelScene s;
 
-	public RaceTests()
+	void Build()
 	{
-		cam = RaceScene.Cam();
-		boat = RaceScene.Boat();
+		s = LevelScene.Build(false);
+		Run(0.1f);
+	}
+
+	KineticScroll Slider => ((SailboatSailCasual)s.Panel.SpeedController).Slider;
+	GUICtrlRotate Wheel => s.Panel.WheelController.Ctrl;
+	float Speed => s.Boat.rigidbody.velocity.magnitude;
+
+	static void RunUntil(System.Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++) Engine.Step(1f / 60f);
+	}
+
+	/// <summary>Turns the wheel by the pixels until the heading is reached, then back to the middle.</summary>
+	void Steer(float pixels, float heading)
+	{
+		Drag(Wheel, new Vector3(pixels, 0), s.GUICamera);
+		RunUntil(() => Mathf.Abs(Mathf.DeltaAngle(s.Boat.transform.eulerAngles.y, heading)) < 5, 10);
+		Drag(Wheel, new Vector3(-pixels, 0), s.GUICamera);
 	}
 
 	[Fact]
-	public void HudFollowsTheRace()
+	public void BoatSailsTheCourse_ClockStartsPopupsCountFinishFreezes()
 	{
-		var level = RaceScene.Level(new Vector3(0, 0, 10), new Vector3(0, 0, -10), new Vector3(5, 0, 5), new Vector3(9, 0, 9));
-		var panel = RaceScene.Add<SailboatPanel>("PanelGame");
-		panel.RefreshPeriod = 0;
-		panel.TextTime = RaceScene.Text("TextTime", panel);
-		var upwind = RaceScene.Obj("SailingUpwindText", panel);
-		var dialog = RaceScene.Add<GUIDialog3DScript>("DialogCheckpoint");
-		dialog.gameObject.AddComponent<GUICtrlAnim>();
-		var label = RaceScene.Text("TextCheckpoint", dialog, "{0}/{1}");
-		RaceScene.Add<SailboatCheckpointNotify>("Notify").Dialog = dialog;
-		var arrow = RaceScene.Add<GUISailboatDirectionNotifier>("Arrow");
-		arrow.Renderer = arrow.gameObject.AddComponent<MeshRenderer>();
-		var gui = RaceScene.Add<GUISailboat>("GUI");
-		gui.PanelGame = panel;
-		gui.DialogInGame = RaceScene.Add<GUIDialog3DScript>("DialogInGame");
-		gui.DialogAccept = RaceScene.Add<GUIDialog3DScript>("DialogAccept");
-
+		Build();
+		s.Panel.RefreshPeriod = 0;
+		var popup = ((SailboatCheckpointNotify)Object.FindObjectOfType(typeof(SailboatCheckpointNotify))).Dialog;
+		var arrow = Object.FindObjectOfType(typeof(GUISailboatDirectionNotifier)) as Component;
+		float finish = 0;
+		s.Level.EventFinished += t => finish = t;
 		Run(1);
-		Assert.Equal("0:00.00", panel.TextTime.text);
-		// The buoy to port of a boat heading +x is at 270 degrees; passing it, the start, starts the clock.
-		Assert.InRange(Mathf.DeltaAngle(arrow.transform.localEulerAngles.y, 270), -1, 1);
-		RaceScene.Pass(level.Checkpoints[0], boat);
-		Run(1);
-		Assert.Equal(GlobalGameData.FormatTime(Time.time - level.StartTime), panel.TextTime.text);
-		Assert.InRange(Mathf.DeltaAngle(arrow.transform.localEulerAngles.y, 90), -1, 1);
-		Assert.False(dialog.gameObject.activeSelf);
+		Assert.InRange(s.Boat.transform.position.magnitude, 0, 0.01f);
+		Assert.Equal("0:00.00", s.Panel.TextTime.text);
 
-		// Into the wind: the warning waits SailingUpwindDelay (3 s), and leaving hides it.
-		boat.transform.rotation = Quaternion.identity;
-		Run(2.9f);
+		// Across the wind the best sheet is a half; the start buoy starts the clock, with no pop-up.
+		Drag(Slider, new Vector3(50, 0), s.GUICamera);
+		RunUntil(() => s.Level.CurrentCheckpointNo == 1, 10);
+		Assert.Equal(Time.time, s.Level.StartTime);
+		Run(1);
+		Assert.Equal(GlobalGameData.FormatTime(Time.time - s.Level.StartTime), s.Panel.TextTime.text);
+		Assert.False(popup.gameObject.activeSelf);
+
+		// Buoys 1 and 2 of 4 pop up n/2; the arrow turns to starboard toward buoy 2 before the turn.
+		RunUntil(() => s.Level.CurrentCheckpointNo == 2, 10);
+		Run(1);
+		Assert.Equal("1/2", popup.transform.Find("TextCheckpoint").GetComponent<TextMesh>().text);
+		Assert.InRange(arrow.transform.localEulerAngles.y, 20, 90);
+		popup.Close();
+		// Before the wind the sheet goes all out.
+		Steer(90, 180);
+		Drag(Slider, new Vector3(50, 0), s.GUICamera);
+		RunUntil(() => s.Level.CurrentCheckpointNo == 3, 10);
+		Run(0.1f);
+		Assert.Equal("2/2", popup.transform.Find("TextCheckpoint").GetComponent<TextMesh>().text);
+		popup.Close();
+		RunUntil(() => s.Level.CurrentCheckpointNo == 4, 10);
+		Run(2);
+		Assert.False(popup.gameObject.activeSelf);
+		Assert.True(finish > 10);
+		Assert.Equal(GlobalGameData.FormatTime(finish), s.Panel.TextTime.text);
+
+		GUISailboat.Instance.CloseAll();
+		Assert.False(((GUISailboat)s.GUI).DialogInGame.gameObject.activeSelf || s.Panel.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void DeadAngleGivesNoDrive_UpwindWarningWaitsItsDelay()
+	{
+		Build();
+		s.Panel.RefreshPeriod = 0;
+		var upwind = s.Panel.transform.Find("SailingUpwindText").gameObject;
+		Steer(-180, 20);
+		Drag(Slider, new Vector3(50, 0), s.GUICamera);
+		Run(1.5f);
+		Assert.Equal(Vector3.zero, s.Boat.rigidbody.velocity);
 		Assert.False(upwind.activeSelf);
-		Run(0.3f);
+		Run(1.5f);
 		Assert.True(upwind.activeSelf);
-		boat.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Steer(180, 90);
 		Run(0.1f);
 		Assert.False(upwind.activeSelf);
-
-		// Only the current buoy counts; buoys 1 and 2 of 4 pop up n/2.
-		string popups = "";
-		float finish = 0;
-		for (int i = 1; i < 4; i++)
-		{
-			dialog.Close();
-			RaceScene.Pass(level.Checkpoints[(i + 1) % 4], boat);
-			RaceScene.Pass(level.Checkpoints[i], boat);
-			finish = Time.time - level.StartTime;
-			Run(1);
-			popups += (dialog.gameObject.activeSelf ? label.text : "-") + " ";
-		}
-		Assert.Equal("1/2 2/2 - ", popups);
-		// The finish froze the clock on the race time.
-		Assert.Equal(GlobalGameData.FormatTime(finish), panel.TextTime.text);
-
-		gui.DialogInGame.Show();
-		gui.DialogAccept.Show();
-		GUISailboat.Instance.CloseAll();
-		Assert.False(gui.DialogInGame.gameObject.activeSelf);
-		Assert.True(gui.DialogAccept.gameObject.activeSelf);
-		Assert.False(panel.gameObject.activeSelf);
+		Assert.True(Speed > 0);
 	}
 
 	[Fact]
 	public void ControllersDriveTheBoatUntilDisabled()
 	{
-		var sail = RaceScene.Add<SailboatSailCasual>("SailHorizontal");
-		sail.Slider = RaceScene.Add<KineticScroll>("Slider", sail, -3);
-		RaceScene.Obj("Knob", sail.Slider, 0, 0, true);
-		var wheel = RaceScene.Add<SailboatSteerWheel>("Wheel");
-		wheel.Ctrl = RaceScene.Obj("Ctrl", wheel, 3, 0, true).AddComponent<GUICtrlRotate>();
-		Run(0.1f);
-
-		Drag(sail.Slider, new Vector3(0, 50), cam);
-		Assert.InRange(boat.Sail, 0.1f, 0.45f);
+		Build();
+		Drag(Slider, new Vector3(50, 0), s.GUICamera);
 		Run(1);
-		Assert.Equal(0.5f, boat.Sail, 2);
-		Drag(wheel.Ctrl, new Vector3(40, 0), cam);
-		Assert.Equal(20f / 90f, boat.Rudder, 3);
+		Assert.Equal(0.5f, s.Boat.Sail, 2);
+		Drag(Wheel, new Vector3(40, 0), s.GUICamera);
+		Assert.Equal(20f / 90f, s.Boat.Rudder, 3);
 
-		sail.Enabled = wheel.Enabled = false;
-		Drag(sail.Slider, new Vector3(0, 50), cam);
-		Drag(wheel.Ctrl, new Vector3(40, 0), cam);
+		s.Panel.SpeedController.Enabled = s.Panel.SteerController.Enabled = false;
+		Drag(Slider, new Vector3(50, 0), s.GUICamera);
+		Drag(Wheel, new Vector3(40, 0), s.GUICamera);
 		Run(1);
-		Assert.Equal(0.5f, boat.Sail, 2);
-		Assert.Equal(20f / 90f, boat.Rudder, 3);
-		Assert.False(sail.Slider.enabled || wheel.Ctrl.enabled);
+		Assert.Equal(0.5f, s.Boat.Sail, 2);
+		Assert.Equal(20f / 90f, s.Boat.Rudder, 3);
+		Assert.False(Slider.enabled || Wheel.enabled);
 	}
 
 	[Theory]
-	[InlineData(GameMode.Default, 10, -1, true)]
-	[InlineData(GameMode.Tutorial, 10, -1, false)]
-	[InlineData(GameMode.Default, 2, -1, false)]
-	[InlineData(GameMode.Default, 10, 1, false)]
-	public void BanditNeedsAFastHeadOnCollisionOutsideTimeAttack(GameMode mode, float speed, float rivalHeading, bool unlocked)
+	[InlineData(false)]
+	[InlineData(true)]
+	public void RaceTakesTheChosenBoatAndSlider_OrTheHiredSailorTrims(bool sailor)
+	{
+		SailboatPrefs.SpeedControlMode = SpeedControlMode.SailVertical;
+		SailboatPrefs.ForcedAutoSail = sailor;
+		SailboatPrefs.PlayerBoatName = "Hurricane";
+		PlayerPrefs.SetInt("Skill_Sails", 10);
+		Build();
+		Assert.Same(s.Panel.SailVerticalController, s.Panel.SpeedController);
+		Assert.Equal(!sailor, s.Panel.SailVerticalController.gameObject.activeSelf);
+		Assert.False(s.Panel.SailHorizontalController.gameObject.activeSelf);
+		Run(8);
+		// The sailor trims at 85% of the best sheet (a half): 18 m/s of the Hurricane times 0.85.
+		Assert.Equal(sailor ? 0.425f : 0f, s.Boat.Sail, 3);
+		Assert.Equal(sailor ? 15.3f : 0f, Speed, 1);
+	}
+
+	[Theory]
+	[InlineData(GameMode.Default, 50, 270, true)]
+	[InlineData(GameMode.Tutorial, 50, 270, false)]
+	[InlineData(GameMode.Default, 0, 270, false)]
+	[InlineData(GameMode.Default, 50, 0, false)]
+	public void BanditNeedsAFastHeadOnCollisionOutsideTimeAttack(GameMode mode, float sheetPixels, float rivalHeading, bool unlocked)
 	{
 		SailboatPrefs.GameMode = mode;
-		boat.gameObject.AddComponent<BanditAchievement>();
-		boat.rigidbody.velocity = new Vector3(speed, 0, 0);
-		var rival = RaceScene.Add<SailboatBoat>("Rival", null, 20);
-		rival.gameObject.AddComponent<Rigidbody>().velocity = new Vector3(rivalHeading * 8, 0, 0);
-		Run(0.1f);
-		boat.SendMessage("OnCollisionEnter", new Collision(rival.gameObject.AddComponent<BoxCollider>()));
+		Build();
+		// The rival sails at the boat from ahead, or lies still in irons.
+		Transform rival = s.Boat.transform.parent.Find("Rival");
+		rival.position = new Vector3(60, 0, 0);
+		rival.rotation = Quaternion.Euler(0, rivalHeading, 0);
+		if (sheetPixels > 0) Drag(Slider, new Vector3(sheetPixels, 0), s.GUICamera);
+		Run(10);
+		Assert.True(rival.position.x < s.Boat.transform.position.x);
 		Assert.Equal(unlocked, SailboatPrefs.BanditAchievementUnlocked);
 	}
 
 	[Theory]
-	[InlineData(1.2f, true)]
-	[InlineData(0.8f, false)]
-	public void TouristNeedsLongContactWithThePalmIsland(float seconds, bool unlocked)
+	[InlineData(2f, true)]
+	[InlineData(3f, false)]
+	public void TouristNeedsLongContactWithThePalmIsland(float observationTime, bool unlocked)
 	{
-		var island = RaceScene.Obj("Palm", null, 0, 0, true).collider;
-		island.tag = "TouristCollider";
-		boat.gameObject.AddComponent<TouristAchievement>().ObservationTime = 1;
-		Run(0.1f);
-		boat.SendMessage("OnCollisionEnter", new Collision(island));
-		Run(seconds);
-		boat.SendMessage("OnCollisionExit", new Collision(island));
+		Build();
+		// The island lies across the course: at full speed the boat is 2.6 s in it.
+		s.Boat.transform.parent.Find("PalmIsland").position = new Vector3(60, 0, 0);
+		s.Boat.GetComponent<TouristAchievement>().ObservationTime = observationTime;
+		Drag(Slider, new Vector3(50, 0), s.GUICamera);
+		Run(12);
+		Assert.True(s.Boat.transform.position.x > 80);
 		Assert.Equal(unlocked, SailboatPrefs.TouristAchievementUnlocked);
 		Assert.Equal(unlocked, Social.ReportedProgress.Contains(("216624", 100.0)));
 	}

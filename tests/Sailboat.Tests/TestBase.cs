@@ -3,13 +3,14 @@ using UnityEngine;
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts on an empty scene with fresh time, input and prefs.
+/// Each test starts on an empty scene with fresh time, input, prefs and modes.
 /// </summary>
 public abstract class TestBase
 {
 	protected TestBase()
 	{
 		Engine.Reset();
+		GlobalGameData.Get().Restore();
 		PlatformInput.IsEnabled = true;
 	}
 	

@@ -1,74 +1,24 @@
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// The tutorial, through the host's tutorial scene: clicks and drags go through the HUD camera.
+/// </summary>
 public class TutorialTests : TestBase
 {
-	Camera cam;
-	Boat boat;
-	SailboatLevel level;
+	LevelScene s;
 	GUISailboatTutorial gui;
-	SailboatSailCasual sailH, sailV;
-	SailboatSteerWheel wheel;
-	GameObject compass;
-	AudioSource sound;
+	Camera cam;
 
-	static GUIDialog3DScript Dialog(string name, params string[] children)
-	{
-		var dialog = RaceScene.Add<GUIDialog3DScript>(name);
-		for (int i = 0; i < children.Length; i++)
-		{
-			string[] path = children[i].Split('/');
-			RaceScene.Obj(path[path.Length - 1], path.Length > 1 ? dialog[path[0]] ?? RaceScene.Obj(path[0], dialog).transform : dialog, i * 1.2f - 5, 2, true);
-		}
-		return dialog;
-	}
+	SailboatSailCasual SailH => (SailboatSailCasual)s.Panel.SailHorizontalController;
+	SailboatSailCasual SailV => (SailboatSailCasual)s.Panel.SailVerticalController;
 
-	SailboatSailCasual Sail(string name, float x)
-	{
-		var sail = RaceScene.Add<SailboatSailCasual>(name);
-		sail.Slider = RaceScene.Add<KineticScroll>("Slider", sail, x, -4);
-		return sail;
-	}
-
-	/// <summary>The tutorial scene of the level; its controllers lie outside the game panel.</summary>
 	void Build(int levelNo)
 	{
 		SailboatPrefs.Level = levelNo;
-		cam = RaceScene.Cam();
-		var sounds = RaceScene.Obj("SoundManager");
-		sounds.tag = "SoundManager";
-		sounds.AddComponent<SoundManager>();
-		sound = RaceScene.Add<AudioSource>("Perfect", sounds.transform);
-		boat = RaceScene.Boat();
-		compass = RaceScene.Obj("Compass", boat);
-		boat.gameObject.AddComponent<CompassShow>().Compass = compass;
-		level = RaceScene.Level(new Vector3(0, 0, 10), new Vector3(0, 0, 20));
-		var panel = RaceScene.Add<SailboatPanel>("PanelGame");
-		panel.TextTime = RaceScene.Text("TextTime", panel);
-		panel.SailHorizontalController = sailH = Sail("SailH", -2);
-		panel.SailVerticalController = sailV = Sail("SailV", 0);
-		panel.WheelController = wheel = RaceScene.Add<SailboatSteerWheel>("Wheel");
-		wheel.Ctrl = RaceScene.Add<GUICtrlRotate>("Ctrl", wheel, 2, -4);
-
-		var go = RaceScene.Obj("GUI");
-		go.SetActive(false);
-		gui = go.AddComponent<GUISailboatTutorial>();
-		gui._PanelGame = panel;
-		gui._Boat = boat;
-		gui.DialogTasksYachtsman = Dialog("Yachtsman", "Tasks/frame");
-		gui.DialogTasksSteersman = Dialog("Steersman", "Tasks/frame");
-		gui.DialogPause = Dialog("Pause", "GhostON", "GhostOFF", "ButtonResume", "ButtonRestart", "ButtonExit", "Sail/ButtonSailCasual", "Sail/ButtonSailPro", "Wheel/WheelON", "Wheel/WheelOFF");
-		gui._PauseDialogSailType = gui.DialogPause["Sail"].gameObject;
-		gui._PauseDialogSteerType = gui.DialogPause["Wheel"].gameObject;
-		gui.DialogInGame = Dialog("InGame");
-		gui._PauseBtn = RaceScene.Obj("PauseBtn", gui.DialogInGame, 0, -2, true);
-		gui.DialogSpeed = Dialog("Speed");
-		gui.DialogBegin = Dialog("Begin");
-		gui.DialogEnd = Dialog("End");
-		gui.DialogPerfect = Dialog("DialogPerfect", "Text");
-		gui.DialogPerfect.gameObject.AddComponent<ManagedSound>().SampleName = "Perfect";
-		go.SetActive(true);
-		RaceScene.Add<SailboatTutorialMainLoop>("MainLoop");
+		s = LevelScene.Build(true);
+		gui = (GUISailboatTutorial)s.GUI;
+		cam = s.GUICamera;
 		Run(0.1f);
 	}
 
@@ -82,23 +32,28 @@ public class TutorialTests : TestBase
 		Build(levelNo);
 		Assert.Equal(GameMode.Tutorial, SailboatPrefs.GameMode);
 		Assert.True(gui.DialogInGame.gameObject.activeSelf && gui.DialogSpeed.gameObject.activeSelf);
-		Assert.Equal(levelNo == 0, sailH.gameObject.activeInHierarchy);
-		Assert.Equal(levelNo == 1, wheel.gameObject.activeInHierarchy);
-		Assert.False(sailV.gameObject.activeInHierarchy);
+		Assert.Equal(levelNo == 0, SailH.gameObject.activeInHierarchy);
+		Assert.Equal(levelNo == 1, s.Panel.WheelController.gameObject.activeInHierarchy);
+		Assert.False(SailV.gameObject.activeInHierarchy);
 		var tasks = levelNo == 0 ? gui.DialogTasksYachtsman : gui.DialogTasksSteersman;
 		Assert.True(tasks["Tasks/frame"].gameObject.activeInHierarchy);
 		Assert.False((levelNo == 0 ? gui.DialogTasksSteersman : gui.DialogTasksYachtsman).gameObject.activeSelf);
+		// The steering lesson's sail is not the player's: it is trimmed, and the boat sails.
+		Run(2);
+		Assert.Equal(levelNo == 1, s.Boat.rigidbody.velocity.magnitude > 1);
 	}
 
 	[Fact]
 	public void EachCompletedTaskShowsPerfectWithItsSound()
 	{
 		Build(0);
-		for (int i = 0; i < 2; i++)
+		var sound = s.Boat.transform.parent.Find("SoundManager/Perfect").GetComponent<AudioSource>();
+		Drag(SailH.Slider, new Vector3(50, 0), cam);
+		for (int i = 1; i <= 3; i++)
 		{
 			gui.DialogPerfect["Text"].gameObject.SetActive(false);
 			sound.Stop();
-			RaceScene.Pass(level.Checkpoints[i], boat);
+			for (int f = 0; f < 600 && s.Level.CurrentCheckpointNo < i; f++) Engine.Step(1f / 60f);
 			Run(0.1f);
 			Assert.True(gui.DialogPerfect["Text"].gameObject.activeInHierarchy);
 			Assert.True(sound.isPlaying);
@@ -121,16 +76,16 @@ public class TutorialTests : TestBase
 		Press("GhostON");
 		Assert.True(SoundManager.Instance.Pause);
 		Press("Wheel/WheelON");
-		Assert.False(compass.activeSelf || SailboatPrefs.CompasEnabled);
+		Assert.False(s.Boat.GetComponent<CompassShow>().Compass.activeSelf || SailboatPrefs.CompasEnabled);
 		Press("Sail/ButtonSailCasual");
 		Assert.Equal(SpeedControlMode.SailVertical, SailboatPrefs.SpeedControlMode);
-		Assert.Same(sailV.Slider, gui.CtrlSailSlider);
+		Assert.Same(SailV.Slider, gui.CtrlSailSlider);
 		Assert.Equal(0, ended);
 
 		Press("ButtonResume");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(gui.DialogInGame.enabled && gui.CtrlSailSlider.enabled && gui.CtrlSteer.enabled && gui._PauseBtn.activeSelf);
-		Assert.True(sailV.gameObject.activeSelf && !sailH.gameObject.activeSelf && sailV.Shakes);
+		Assert.True(SailV.gameObject.activeSelf && !SailH.gameObject.activeSelf && SailV.Shakes);
 		Assert.False(gui.DialogPause.gameObject.activeSelf);
 		Assert.Equal(1, ended);
 
@@ -163,7 +118,7 @@ public class TutorialTests : TestBase
 	[Fact]
 	public void FingerFadesInLoopsAndFadesOutOnce()
 	{
-		var finger = RaceScene.Add<Animation>("Finger").gameObject.AddComponent<TutorialFinger>();
+		var finger = new GameObject("Finger").AddComponent<Animation>().gameObject.AddComponent<TutorialFinger>();
 		AnimationClip Clip(string name, string end)
 		{
 			var clip = new AnimationClip { name = name, length = 1, wrapMode = end == null ? WrapMode.Loop : WrapMode.Once };
