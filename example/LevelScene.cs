@@ -73,8 +73,7 @@ public class LevelScene
 		s.Panel.WheelController.Ctrl = MenuScene.Button("Wheel", s.Panel.WheelController.transform, 0, 0, 2, 2).gameObject.AddComponent<GUICtrlRotate>();
 		s.Panel.WheelController.Ctrl.GUICamera = s.GUICamera;
 
-		if (tutorial) s.GUI = Tutorial(s, hud, MenuScene.Node("GUI", hud).gameObject);
-		else s.GUI = Race(s, r, hud);
+		s.GUI = tutorial ? (GUIBase)Tutorial(s, hud) : Race(s, r, hud);
 		root.SetActive(true);
 		return s;
 	}
@@ -97,9 +96,9 @@ public class LevelScene
 		return gui;
 	}
 
-	static GUISailboatTutorial Tutorial(LevelScene s, Transform hud, GameObject go)
+	static GUISailboatTutorial Tutorial(LevelScene s, Transform hud)
 	{
-		GUISailboatTutorial gui = go.AddComponent<GUISailboatTutorial>();
+		GUISailboatTutorial gui = MenuScene.Node("GUI", hud).gameObject.AddComponent<GUISailboatTutorial>();
 		gui._PanelGame = s.Panel;
 		gui._Boat = s.Boat;
 		gui.DialogTasksYachtsman = Dialog("DialogTasksYachtsman", hud, s.GUICamera, 4, "Tasks/frame");

@@ -28,9 +28,6 @@ public static class Program
 			line = line.Trim();
 			if (line.Length == 0) continue;
 			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			Camera camera = Menu != null ? Menu.camera : Level.GUICamera;
-			Collider button = Find(words[0] == "drag" && words.Length == 4 ? words[1] : line, camera);
-			KeyCode key;
 			float seconds;
 			if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
 			{
@@ -38,13 +35,17 @@ public static class Program
 				Console.WriteLine("> " + line + ": " + Status());
 				continue;
 			}
+			Camera camera = Menu != null ? Menu.camera : Level.GUICamera;
+			bool drag = words[0] == "drag" && words.Length == 4;
+			Collider button = Find(drag ? words[1] : line, camera);
+			KeyCode key;
 			if (button != null)
 			{
 				Vector3 at = camera.WorldToScreenPoint(button.transform.position);
 				Input.SetMousePosition(at);
 				Input.SetMouseButton(0, true);
 				Step();
-				if (words.Length == 4)
+				if (drag)
 				{
 					Vector3 move = new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
 					for (int i = 1; i <= 10; i++)
