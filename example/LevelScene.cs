@@ -61,7 +61,7 @@ public class LevelScene
 		MenuScene.Node("Perfect", sounds.transform).gameObject.AddComponent<AudioSource>().clip = AudioClip.Create("Perfect", 44100, 1, 44100, false, false);
 
 		Transform hud = MenuScene.Node("HUD", r, 0, 500);
-		s.GUICamera = MenuScene.Node("GUICamera", hud, 0, 0).gameObject.AddComponent<Camera>();
+		s.GUICamera = MenuScene.Node("GUICamera", hud).gameObject.AddComponent<Camera>();
 		s.GUICamera.transform.localPosition = new Vector3(0, 0, -10);
 		s.GUICamera.depth = 1;
 		s.Panel = MenuScene.Node("PanelGame", hud).gameObject.AddComponent<SailboatPanel>();
