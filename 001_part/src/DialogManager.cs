@@ -112,6 +112,7 @@ public class DialogManager : TSingleton<DialogManager> {
     {
         if (m_vDialogs.ContainsKey(strDialogName))
         {
+            m_vOpenedDialogs.Remove(m_vDialogs[strDialogName]);
             m_vDialogs.Remove(strDialogName);
         }
     }
@@ -137,8 +138,8 @@ public class DialogManager : TSingleton<DialogManager> {
             m_vDialogs[strDialogName].Visible = true;
 
             // A modal focused dialog keeps focus. The new dialog is placed just below it in the
-            // stack instead.
-            if (m_coFocusDialog == null || !m_coFocusDialog.IsModal)
+            // stack instead; showing the modal dialog itself leaves it on top.
+            if (m_coFocusDialog == null || !m_coFocusDialog.IsModal || m_coFocusDialog == m_vDialogs[strDialogName])
             {
                 if (!m_vOpenedDialogs.Contains(m_vDialogs[strDialogName]))
                     m_vOpenedDialogs.Add(m_vDialogs[strDialogName]);
@@ -151,8 +152,7 @@ public class DialogManager : TSingleton<DialogManager> {
             else
             {
                 m_vOpenedDialogs.Remove(m_vDialogs[strDialogName]);
-                // Insert at Count-1 puts the dialog second from top; an empty list would give
-                // index -1 and throw.
+                // The focused dialog is last, so Insert at Count-1 puts the dialog second from top.
                 m_vOpenedDialogs.Insert(m_vOpenedDialogs.Count - 1, m_vDialogs[strDialogName]);
 
                 if (_SortDialogs)
@@ -293,9 +293,8 @@ public class DialogManager : TSingleton<DialogManager> {
             {
                 m_coFocusDialog.EvGotFocus();
                 print("Ustawilem focus -> " + m_coFocusDialog.name);
-                // The list must not be empty here. Every caller adds the dialog first, or the
-                // dialog came from an active raycast hit.
-                if (m_vOpenedDialogs[m_vOpenedDialogs.Count - 1] != m_coFocusDialog)
+                // A dialog from a raycast hit may not be in the list yet, which may be empty.
+                if (m_vOpenedDialogs.Count == 0 || m_vOpenedDialogs[m_vOpenedDialogs.Count - 1] != m_coFocusDialog)
                 {
                     m_vOpenedDialogs.Remove(m_coFocusDialog);
                     m_vOpenedDialogs.Add(m_coFocusDialog);

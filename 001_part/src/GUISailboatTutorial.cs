@@ -223,10 +223,10 @@ public class GUISailboatTutorial : GUIBase
             
             // The selected option is shown green and is not clickable. The other option is white
             // and clickable.
-            var sailCasual = pauseDialog.GetCtrl( "Sail/ButtonSailCasual" ).SetClickable( ! bSailPro );
-            sailCasual.SetMaterial( bSailPro ? textGreen : textWhite );
-            var sailPro = pauseDialog.GetCtrl( "Sail/ButtonSailPro" ).SetClickable( bSailPro );
-            sailPro.SetMaterial( ! bSailPro ? textGreen : textWhite );
+            var sailCasual = pauseDialog.GetCtrl( "Sail/ButtonSailCasual" ).SetClickable( bSailPro );
+            sailCasual.SetMaterial( ! bSailPro ? textGreen : textWhite );
+            var sailPro = pauseDialog.GetCtrl( "Sail/ButtonSailPro" ).SetClickable( ! bSailPro );
+            sailPro.SetMaterial( bSailPro ? textGreen : textWhite );
             
             // Sail shaking is off while paused and is switched back on after the menu closes.
             _PanelGame.SpeedController.GetComponent<SailboatSailCasual>().Shakes = false;
@@ -284,10 +284,10 @@ public class GUISailboatTutorial : GUIBase
                             
         
                             bSailPro = ! bSailPro;
-                            var sailCasual = pauseDialog.GetCtrl( "Sail/ButtonSailCasual" ).SetClickable( ! bSailPro );
-                            sailCasual.SetMaterial( bSailPro ? textGreen : textWhite );
-                            var sailPro = pauseDialog.GetCtrl( "Sail/ButtonSailPro" ).SetClickable( bSailPro );
-                            sailPro.SetMaterial( ! bSailPro ? textGreen : textWhite );
+                            var sailCasual = pauseDialog.GetCtrl( "Sail/ButtonSailCasual" ).SetClickable( bSailPro );
+                            sailCasual.SetMaterial( ! bSailPro ? textGreen : textWhite );
+                            var sailPro = pauseDialog.GetCtrl( "Sail/ButtonSailPro" ).SetClickable( ! bSailPro );
+                            sailPro.SetMaterial( bSailPro ? textGreen : textWhite );
                                 
                             pauseDialog.ClearResult();
 

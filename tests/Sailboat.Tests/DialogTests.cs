@@ -101,7 +101,9 @@ public class DialogTests : TestBase
 	{
 		DialogManager dm = Manager(modalA: true, sort: true);
 		dm.ShowDialog("A");
+		dm.ShowDialog("A");
 		dm.ShowDialog("B");
+		dm.ShowDialog("A");
 		Assert.True(dm.HasFocus("A") && dm.IsDialogVisible("B"));
 		// stack B, A: the depth 100 in four slices puts the bottom at 50 and the top at 25
 		Assert.Equal(50.3f, dm["B"].transform.position.z, 3);
@@ -126,6 +128,17 @@ public class DialogTests : TestBase
 		Input.SetTouches(new Touch(0, m_Camera.WorldToScreenPoint(dm["A"].transform.position), TouchPhase.Began));
 		Engine.Step(1f / 60f);
 		Assert.True(dm.HasFocus("A") && dm.PressCaptured);
+	}
+
+	[Fact]
+	public void PressOnADialogShownBeforeTheStackFocusesIt()
+	{
+		DialogManager dm = Manager();
+		TDialog a = dm["A"];
+		a._DialogInOut = a.gameObject.AddComponent<DialogInOut>();
+		a.gameObject.SetActive(true);
+		Click(a, m_Camera);
+		Assert.True(dm.HasFocus("A") && dm.PressCaptured && dm.NumOpenedDialogs == 1);
 	}
 
 	[Fact]

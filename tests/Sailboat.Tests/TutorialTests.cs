@@ -77,8 +77,12 @@ public class TutorialTests : TestBase
 		Assert.True(SoundManager.Instance.Pause);
 		Press("Wheel/WheelON");
 		Assert.False(s.Boat.GetComponent<CompassShow>().Compass.activeSelf || SailboatPrefs.CompasEnabled);
+		// The mode in use is green and locked; the other one switches to it.
 		Press("Sail/ButtonSailCasual");
+		Assert.Equal(SpeedControlMode.SailHorizontal, SailboatPrefs.SpeedControlMode);
+		Press("Sail/ButtonSailPro");
 		Assert.Equal(SpeedControlMode.SailVertical, SailboatPrefs.SpeedControlMode);
+		Assert.False(gui.DialogPause["Sail/ButtonSailPro"].collider.enabled);
 		Assert.Same(SailV.Slider, gui.CtrlSailSlider);
 		Assert.Equal(0, ended);
 
