@@ -158,6 +158,7 @@ public class IDNews : MonoBehaviour {
 			}
 		}
 		
+		www.Dispose();
 		www = null;
 		
 		yield return null;
@@ -179,10 +180,13 @@ public class IDNews : MonoBehaviour {
 		else
 		{
 			m_nNewsVersion = -1;
+			// The news is retried on resume, even if its texture has arrived.
+			m_bTextureDownloaded = false;
 			
 			if (EventTextureFailDownloaded != null) EventTextureFailDownloaded();
 		}
 		
+		www.Dispose();
 		www = null;
 		
 		yield return null;
@@ -209,12 +213,14 @@ public class IDNews : MonoBehaviour {
 			Texture2D texture = www.texture;
 			_Board.material.SetTexture("_MainTex", texture);
 
-			m_bTextureDownloaded = true;
+			// A failed link has reset the version, and the news is retried on resume.
+			m_bTextureDownloaded = m_nNewsVersion != -1;
 
 			// Listeners receive the version number of the news just shown.
 			if (EventTextureDownloaded != null) EventTextureDownloaded(m_nNewsVersion);
 		}
 		
+		www.Dispose();
 		www = null;
 		
 		yield return null;

@@ -21,9 +21,9 @@ public class TextureMatrixRotator : MonoBehaviour
             {
                 m_fRotation = value;
                 Matrix4x4 mRotation = Matrix4x4.TRS(new Vector3(0.5f, 0.5f), Quaternion.Euler(0f, 0f, Phase + value), Vector3.one);
-                // The editor writes the shared material so no instance leaks there. In play mode,
-                // .material makes a copy for this renderer.
-                if(Application.isEditor)
+                // The editor out of play mode writes the shared material so no instance leaks there.
+                // In play mode, .material makes a copy for this renderer.
+                if(Application.isEditor && !Application.isPlaying)
                     MaterialSource.sharedMaterial.SetMatrix(MatrixName, mRotation * m_mHalfTranslate);
                 else
                     MaterialSource.material.SetMatrix(MatrixName, mRotation * m_mHalfTranslate);

@@ -107,6 +107,8 @@ namespace UnityEngine
 		public static string dataPath { get; set; }
 		public static string persistentDataPath { get; set; }
 		public static bool isEditor { get; set; }
+		/// <summary>The host always plays.</summary>
+		public static bool isPlaying => true;
 		public static NetworkReachability internetReachability { get; set; }
 		public static string lastOpenedURL { get; private set; }
 		public static string loadedLevelName { get; private set; }
@@ -158,7 +160,7 @@ namespace UnityEngine
 	/// file:// is read from disk at once (a query string is ignored); http(s):// is fetched in the background through one
 	/// HttpClient (Engine.WaitForDownloads waits for it). A coroutine that yields it resumes once isDone.
 	/// </summary>
-	public sealed class WWW
+	public sealed class WWW : IDisposable
 	{
 		static readonly HttpClient s_Http = new HttpClient();
 		static readonly List<Task> s_Pending = new List<Task>();
@@ -209,6 +211,8 @@ namespace UnityEngine
 		public Texture2D texture { get { var t = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(Strip(url)) }; t.LoadImage(bytes); return t; } }
 		/// <summary>A clip named after the file, or null when loading failed.</summary>
 		public AudioClip audioClip => m_Done && m_Bytes != null ? AudioClip.Create(Path.GetFileNameWithoutExtension(Strip(url)), 0, 1, 44100, false, false) : null;
+		/// <summary>Lets the downloaded bytes go.</summary>
+		public void Dispose() => m_Bytes = null;
 	}
 
 	public sealed class LocalUser
