@@ -77,7 +77,7 @@ public class TutorialTests : TestBase
 		Assert.True(SoundManager.Instance.Pause);
 		Press("Wheel/WheelON");
 		Assert.False(s.Boat.GetComponent<CompassShow>().Compass.activeSelf || SailboatPrefs.CompasEnabled);
-		// The mode in use is green and locked; the other one switches to it.
+		// The mode in use is locked; the other one switches to it.
 		Press("Sail/ButtonSailCasual");
 		Assert.Equal(SpeedControlMode.SailHorizontal, SailboatPrefs.SpeedControlMode);
 		Press("Sail/ButtonSailPro");
