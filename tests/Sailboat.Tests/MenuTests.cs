@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The main menu jobs, through the host's menu scene: clicks go through the camera's ray cast.
+/// The main menu, through the host's menu scene: clicks go through the camera's ray cast.
 /// </summary>
 public class MenuTests : TestBase
 {
@@ -45,7 +45,7 @@ public class MenuTests : TestBase
 	static string Text(Component c, string path) { return c.transform.Find(path).GetComponent<TextMesh>().text; }
 
 	[Fact]
-	public void Job1_ButtonsGlideAlongTheirPaths_EscapeGoesBack_ThenQuits()
+	public void ButtonsGlideAlongTheirPaths_EscapeGoesBack_ThenQuits()
 	{
 		SailboatPrefs.PlayerNameEntered = true;
 		Open();
@@ -70,7 +70,7 @@ public class MenuTests : TestBase
 	}
 
 	[Fact]
-	public void Job2_FirstPlayAsksTheName_CutToItsLength_ThenGoesOn()
+	public void FirstPlayAsksTheName_CutToItsLength_ThenGoesOn()
 	{
 		Open();
 		Tap(m.MainDialog["1.Play"]);
@@ -91,7 +91,7 @@ public class MenuTests : TestBase
 	}
 
 	[Fact]
-	public void Job3_ModesFillTheLevels_AvailableLevelLoads_ChangesAnimateOnReturn()
+	public void ModesFillTheLevels_AvailableLevelLoads_ChangesAnimateOnReturn()
 	{
 		PlayerPrefs.SetInt("PlayerXP", 2000);
 		SailboatPrefs.PlayerNameEntered = true;
@@ -145,7 +145,7 @@ public class MenuTests : TestBase
 	}
 
 	[Fact]
-	public void Job4_BoatPages_NextPrev_XPLocks_SelectUnlockedOnly()
+	public void BoatPages_NextPrev_XPLocks_SelectUnlockedOnly()
 	{
 		PlayerPrefs.SetInt("PlayerXP", 400);
 		SailboatPrefs.PlayerNameEntered = true;
@@ -188,7 +188,7 @@ public class MenuTests : TestBase
 	}
 
 	[Fact]
-	public void Job5_HireSailorPopup_YesOrEscape_SetsAutoSail_ThenLevels()
+	public void HireSailorPopup_YesOrEscape_SetsAutoSail_ThenLevels()
 	{
 		SailboatPrefs.PlayerNameEntered = true;
 		SailboatPrefs.MainMenuBtnTutorialPressed = true;
@@ -222,7 +222,7 @@ public class MenuTests : TestBase
 	}
 
 	[Fact]
-	public void Job6_HelpPages_Achievement_AboutCredits_MoreGames_Ranking()
+	public void HelpPages_Achievement_AboutCredits_MoreGames_Ranking()
 	{
 		SailboatPrefs.PlayerNameEntered = true;
 		Open();
@@ -277,7 +277,7 @@ public class MenuTests : TestBase
 	}
 
 	[Fact]
-	public void Job7_NewsDownloads_LightsTheExclamation_BoardOpensTheLink()
+	public void NewsDownloads_LightsTheExclamation_BoardOpensTheLink()
 	{
 		SailboatPrefs.PlayerNameEntered = true;
 		using (News("7", "news.png"))
