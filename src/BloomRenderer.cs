@@ -178,10 +178,10 @@ public class BloomRenderer : MonoBehaviour {
 		blurMaterial.SetFloat ("OFFSET_3", 3/size);
 		
 		// k must hold at least 4 entries, and brightness scales every weight.
-		blurMaterial.SetFloat ("k1", (float)k[0] * brightness);
-		blurMaterial.SetFloat ("k2", (float)k[1] * brightness);
-		blurMaterial.SetFloat ("k3", (float)k[2] * brightness);
-		blurMaterial.SetFloat ("k4", (float)k[3] * brightness);
+		blurMaterial.SetFloat ("k1", k[0] * brightness);
+		blurMaterial.SetFloat ("k2", k[1] * brightness);
+		blurMaterial.SetFloat ("k3", k[2] * brightness);
+		blurMaterial.SetFloat ("k4", k[3] * brightness);
 	}
 	
 	void OnPostRender () 

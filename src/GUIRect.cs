@@ -40,8 +40,7 @@ public class GUIRect : MonoBehaviour
         newColors[1] = Color.white;
         newColors[2] = Color.white;
         newColors[3] = Color.white;
-        Vector2 temp = default(Vector2);
-        temp = Pozycja;
+        Vector2 temp = Pozycja;
         // Vertices hang from the top-left corner downward, so anchoring shifts left by width and
         // up by height. Example: Center, Pozycja (100,50), Wymiary (20,10) gives a top-left of
         // (90,55).
@@ -81,8 +80,7 @@ public class GUIRect : MonoBehaviour
         if (!mesh)
         {
             mesh = new Mesh();
-            (((MeshFilter)
-                (GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh = mesh;
+            GetComponent<MeshFilter>().mesh = mesh;
         }
         mesh.Clear();
         mesh.vertices = newVertices;

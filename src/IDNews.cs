@@ -101,11 +101,7 @@ public class IDNews : MonoBehaviour {
 		{
 			if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
-				String strURL;
-
-				strURL = _AndroidNewsVersionAdress;
-
-				StartCoroutine(DownloadNewsVersion(strURL));
+				StartCoroutine(DownloadNewsVersion(_AndroidNewsVersionAdress));
 			}
 			else
 			{

@@ -161,8 +161,8 @@ public class MainMenuCameraScript : MonoBehaviour
 
 	void Start()
 	{
-		(this.MainDialog.CustomButtons[9] as Collider).gameObject.SetActive(false);
-		(this.MainDialog.CustomButtons[1] as Collider).gameObject.SetActive(false);
+		this.MainDialog.CustomButtons[9].gameObject.SetActive(false);
+		this.MainDialog.CustomButtons[1].gameObject.SetActive(false);
 
 		m_bWasUserInput = false;
 		StartCoroutine(StartMusic());
@@ -270,9 +270,7 @@ public class MainMenuCameraScript : MonoBehaviour
 		yield return new WaitForSeconds(2.0f);
 		
 		ManagedSound sound = Util.GetComponent<ManagedSound>(this);
-		IEnumerator e = sound.GetFadeCoroutine(MusicFadeTime, true);
-		
-		yield return e;			
+		yield return sound.GetFadeCoroutine(MusicFadeTime, true);
 	}
 	
 	private bool IsEnterNameVisible
@@ -557,15 +555,11 @@ public class MainMenuCameraScript : MonoBehaviour
 		}
 		if (dialog.PressedButton.name == "YesButton")
 		{	
-			bool isChecked = true;
-			ForcedAutoSailChecked = isChecked;
-			SailboatPrefs.ForcedAutoSail = isChecked;
+			SailboatPrefs.ForcedAutoSail = ForcedAutoSailChecked = true;
 		}
 		else if (dialog.PressedButton.name == "NoButton")
 		{
-			bool isChecked = false;
-			ForcedAutoSailChecked = isChecked;
-			SailboatPrefs.ForcedAutoSail = isChecked;
+			SailboatPrefs.ForcedAutoSail = ForcedAutoSailChecked = false;
 		}
 		
 		m_eSelectedDialog = Dialog.Mode;
@@ -827,7 +821,7 @@ public class MainMenuCameraScript : MonoBehaviour
 				FillLevelsList();
 	
 				LevelDialog.Scroll.CurrentScroll = 0;
-				((KineticScroll)LevelDialog.Scroll).WantedScroll = 0;
+				LevelDialog.Scroll.WantedScroll = 0;
 				
 				m_fPosition = 0.0f;
 				m_ActiveRNS = PathToTraining;
@@ -1379,10 +1373,9 @@ public class MainMenuCameraScript : MonoBehaviour
 		StopCoroutine("UpdateLevelButtonsCoroutine");
 		
 		SailboatModeInfo.Description oldDescription = null;
-		SailboatModeInfo.Description newDescription = null;
 		
 		// description
-		newDescription = info.GetDecription();
+		SailboatModeInfo.Description newDescription = info.GetDecription();
 
 		// new mode snapshot
 		if (SailboatPrefs.MainMenuDialog == Dialog.Level)
@@ -1404,9 +1397,7 @@ public class MainMenuCameraScript : MonoBehaviour
 		foreach (SailboatLevelInfo.Description toDescription in newDescription.Levels)
 		{
 			Transform button = LevelDialog.CustomButtons[nButton].transform;
-			SailboatLevelInfo.Description fromDescription = null;
-
-			fromDescription = oldDescription != null && oldDescription.Levels.Length > nButton ? oldDescription.Levels[nButton] : null;
+			SailboatLevelInfo.Description fromDescription = oldDescription != null && oldDescription.Levels.Length > nButton ? oldDescription.Levels[nButton] : null;
 			
 			// A level that will animate first shows its old state. The coroutine then moves it to
 			// the new one.
@@ -1464,8 +1455,7 @@ public class MainMenuCameraScript : MonoBehaviour
 		}
 
 		SailboatModeInfo.Description oldDescription = null;
-		SailboatModeInfo.Description newDescription = null;
-		newDescription = info.GetDecription();
+		SailboatModeInfo.Description newDescription = info.GetDecription();
 
 		if (SailboatPrefs.MainMenuDialog == Dialog.Level)
 		{
@@ -1487,9 +1477,7 @@ public class MainMenuCameraScript : MonoBehaviour
 		foreach (SailboatLevelInfo.Description toDescription in newDescription.Levels)
 		{
 			Transform button = LevelDialog.CustomButtons[nButton].transform;
-			SailboatLevelInfo.Description fromDescription = null;
-
-			fromDescription = oldDescription != null && oldDescription.Levels.Length > nButton ? oldDescription.Levels[nButton] : null;
+			SailboatLevelInfo.Description fromDescription = oldDescription != null && oldDescription.Levels.Length > nButton ? oldDescription.Levels[nButton] : null;
 			
 			if (fromDescription != null && SailboatLevelInfo.Description.RequiresUpdate(fromDescription, toDescription))
 			{

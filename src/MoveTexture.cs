@@ -24,10 +24,9 @@ public class MoveTexture: MonoBehaviour
 		if ((offset2.x < -1)) offset2.x = (offset2.x + 1);
 		if ((offset2.y > 1)) offset2.y = (offset2.y - 1);
 		if ((offset2.y < -1)) offset2.y = (offset2.y + 1);
-		Vector2 offset = default(Vector2);
 		// The two alpha layers drift with total time at fixed rates, regardless of the speed
 		// fields.
-		offset = new Vector2((-Time.time * 0.004f), (Time.time * 0.003f));
+		Vector2 offset = new Vector2((-Time.time * 0.004f), (Time.time * 0.003f));
 		(GetComponent<Renderer>()).material.SetTextureOffset("_Alfa", offset);
 		offset = new Vector2((Time.time * 0.002f), (-Time.time * 0.005f));
 		(GetComponent<Renderer>()).material.SetTextureOffset("_Alfa2", offset);

@@ -8,7 +8,7 @@ public class UVMover: MonoBehaviour
 	public Vector2[] uv;
 	public void Start()
 	{
-		mesh = (((MeshFilter)(GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh;
+		mesh = GetComponent<MeshFilter>().mesh;
 		// Keeps its own UV copy and adds to it every frame, so the drift accumulates without
 		// limit.
 		uv = mesh.uv;

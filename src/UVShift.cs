@@ -7,7 +7,7 @@ public class UVShift: MonoBehaviour
 	Mesh mesh;
 	public void Start()
 	{
-		mesh = (((MeshFilter)(GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh;
+		mesh = GetComponent<MeshFilter>().mesh;
 		// The shift is applied once at start, not over time.
 		Vector2[] uv = mesh.uv;
 		for (int i = 0; (i < uv.Length); i++)
