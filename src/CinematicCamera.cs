@@ -101,10 +101,10 @@ public class CinematicCamera : MonoBehaviour {
 			return;
 		}
 
-		foreach (TargetAndKey iD in _Targets) {
-			if(Input.GetKeyDown(iD._Key)) {
+		foreach (TargetAndKey target in _Targets) {
+			if(Input.GetKeyDown(target._Key)) {
 				
-				m_CurrentTarget = iD._Target;
+				m_CurrentTarget = target._Target;
 				
 				// While rotation is locked, the first dummy stays unparented, so only the target
 				// reference changes.

@@ -95,12 +95,12 @@ public class FallowCameraScript : MonoBehaviour
 		Transform lookAtTransform = LookAt.transform;
 		
 		// Without RotateWithTarget the camera keeps a fixed yaw of 0 behind the target.
-		float t0 = RotateWithTarget ? lookAtTransform.eulerAngles.y : m_fStartAngle;
+		float wantedAngle = RotateWithTarget ? lookAtTransform.eulerAngles.y : m_fStartAngle;
 		float wantedHeight = lookAtTransform.position.y + Height;
 		
-		float h0 = m_Transform.position.y;
+		float currentHeight = m_Transform.position.y;
 		
-		h0 = Mathf.Lerp(h0, wantedHeight, HeightDamping * Time.deltaTime);
+		currentHeight = Mathf.Lerp(currentHeight, wantedHeight, HeightDamping * Time.deltaTime);
 		
 		if(SmoothLookAt) {
 			// The start pose is captured on the first frame of a transition.
@@ -109,11 +109,11 @@ public class FallowCameraScript : MonoBehaviour
 				startRot = m_Transform.rotation;
 			}
 			fTime += Time.deltaTime;
-			Quaternion currentRotation = Quaternion.Euler(0, t0, 0);
-			m_Transform.position = new Vector3(m_Transform.position.x, h0, m_Transform.position.z);
+			Quaternion currentRotation = Quaternion.Euler(0, wantedAngle, 0);
+			m_Transform.position = new Vector3(m_Transform.position.x, currentHeight, m_Transform.position.z);
 			Vector3 referencePos = lookAtTransform.position;
 			referencePos -= currentRotation * Vector3.forward * Distance;
-			referencePos.y = h0;
+			referencePos.y = currentHeight;
 			// The blend runs from the captured pose and completes in about one second. It ends at
 			// fTime >= 1, after which normal following resumes.
 			m_Transform.position = Vector3.Lerp(startPos, referencePos, fTime + Time.deltaTime);
@@ -124,11 +124,11 @@ public class FallowCameraScript : MonoBehaviour
 				fTime = 0.0f;
 			}
 		} else {
-			float currentAngle = Mathf.LerpAngle(m_Transform.eulerAngles.y, t0, RotationDamping * Time.deltaTime);
+			float currentAngle = Mathf.LerpAngle(m_Transform.eulerAngles.y, wantedAngle, RotationDamping * Time.deltaTime);
 			Quaternion currentRotation = Quaternion.Euler(0, currentAngle, 0);
 			m_Transform.position = lookAtTransform.position;
 			m_Transform.position -= currentRotation * Vector3.forward * Distance;
-			m_Transform.position = new Vector3(m_Transform.position.x, h0, m_Transform.position.z);
+			m_Transform.position = new Vector3(m_Transform.position.x, currentHeight, m_Transform.position.z);
 			m_Transform.LookAt(lookAtTransform.position, Vector3.up);			
 		}
   

@@ -110,19 +110,19 @@ public class IDNews : MonoBehaviour {
 		}
 	}
 	
-	private IEnumerator DownloadNewsVersion(string strTexName)
+	private IEnumerator DownloadNewsVersion(string strURL)
 	{
 		// Appending the current time makes each request URL differ, so a cached response is not
 		// reused.
-		strTexName += "?dummy=" + Time.time;
+		strURL += "?dummy=" + Time.time;
 
-		WWW www = new WWW(strTexName);
+		WWW www = new WWW(strURL);
 		
 		yield return www;
 		
 		if (www.error != null)
 		{
-			print("No text file with version number " + strTexName + " Error = " + www.error);
+			print("No text file with version number " + strURL + " Error = " + www.error);
 
 			if (EventTextureFailDownloaded != null) EventTextureFailDownloaded();	
 		}
@@ -132,13 +132,13 @@ public class IDNews : MonoBehaviour {
 			{
 				// The body must parse as an integer. If parsing fails, the version is reset to -1
 				// and the fail event is raised.
-				int nDownloadedersion = int.Parse(www.text);
+				int nDownloadedVersion = int.Parse(www.text);
 				
 				// The texture and the link are fetched only when the version differs from the one
 				// already held.
-				if (nDownloadedersion != m_nNewsVersion)
+				if (nDownloadedVersion != m_nNewsVersion)
 				{
-					m_nNewsVersion = nDownloadedersion;
+					m_nNewsVersion = nDownloadedVersion;
 					
 					StartCoroutine(DownloadTexture(_TextureAdressAndroid));
 					StartCoroutine(DownloadNewsLink(_AndroidLink));
@@ -148,7 +148,7 @@ public class IDNews : MonoBehaviour {
 			{
 				m_nNewsVersion = -1;
 
-				print("Error = " + exception.Message + "\nNiepoprawna zawartosc pliku txt z " + strTexName + " = " + www.text);
+				print("Error = " + exception.Message + "\nNiepoprawna zawartosc pliku txt z " + strURL + " = " + www.text);
 
 				if (EventTextureFailDownloaded != null) EventTextureFailDownloaded();	
 			}
@@ -160,11 +160,11 @@ public class IDNews : MonoBehaviour {
 		yield return null;
 	}
 	
-	private IEnumerator DownloadNewsLink(string strTexName)
+	private IEnumerator DownloadNewsLink(string strURL)
 	{
-		strTexName += "?dummy=" + Time.time;
+		strURL += "?dummy=" + Time.time;
 		
-		WWW www = new WWW(strTexName);
+		WWW www = new WWW(strURL);
 		
 		yield return www;
 		
@@ -188,11 +188,11 @@ public class IDNews : MonoBehaviour {
 		yield return null;
 	}
 	
-	private IEnumerator DownloadTexture(string strTexName)
+	private IEnumerator DownloadTexture(string strURL)
 	{
-		strTexName += "?dummy=" + Time.time;
+		strURL += "?dummy=" + Time.time;
 
-		WWW www = new WWW(strTexName);
+		WWW www = new WWW(strURL);
 		
 		yield return www;
 		
@@ -200,7 +200,7 @@ public class IDNews : MonoBehaviour {
 		{
 			m_nNewsVersion = -1;
 
-			print("No texture to download from " + strTexName);
+			print("No texture to download from " + strURL);
 			
 			if (EventTextureFailDownloaded != null) EventTextureFailDownloaded();
 		}

@@ -105,8 +105,8 @@ public class MainMenuCameraScript : MonoBehaviour
 		set {
 			ButtonAutoSail.transform.FindChild("#Checked").gameObject.SetActiveRecursively(value);
 			ButtonAutoSail.transform.FindChild("#Unchecked").gameObject.SetActiveRecursively(!value);
-			PlayerSkill wndSails = GlobalGameData.Get().GetSkill(Skill.Sails);
-			ModeDialog.SetLabel(ButtonAutoSail.transform.FindChild("Skill"),"skills: (75+" + wndSails.Value + ")%");
+			PlayerSkill sailsSkill = GlobalGameData.Get().GetSkill(Skill.Sails);
+			ModeDialog.SetLabel(ButtonAutoSail.transform.FindChild("Skill"),"skills: (75+" + sailsSkill.Value + ")%");
 		}
 	}
 	
@@ -1085,9 +1085,9 @@ public class MainMenuCameraScript : MonoBehaviour
 		// True means the player has enough XP, so the button shows its unlocked (#Checked) state.
 		// When locked, the label shows the XP still needed. For example, 300 needed with 120 held
 		// shows 180.
-		bool lockBoat = playerXP >= neededXP;
+		bool boatUnlocked = playerXP >= neededXP;
 		
-		if(lockBoat)
+		if(boatUnlocked)
 		{
 			lockedButt.gameObject.SetActiveRecursively(false);
 			checkedButt.gameObject.SetActiveRecursively(true);
@@ -1097,9 +1097,9 @@ public class MainMenuCameraScript : MonoBehaviour
 			lockedButt.gameObject.SetActiveRecursively(true);
 			checkedButt.gameObject.SetActiveRecursively(false);
 			
-			Transform textXPFNeeded = lockedButt.FindChild("TextReq");
+			Transform textXPNeeded = lockedButt.FindChild("TextReq");
 			
-			SelectBoatDialog.FormatLabel(textXPFNeeded, (neededXP - playerXP));
+			SelectBoatDialog.FormatLabel(textXPNeeded, (neededXP - playerXP));
 		}
 	}
 	

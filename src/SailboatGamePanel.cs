@@ -26,11 +26,11 @@ public abstract class SailboatGamePanel : MonoBehaviour
         m_Level = SailboatLevel.Current;
         m_LevelInfo = m_Data.LevelInfo;
 
-        Transform go = transform.FindChild( "SailingUpwindText" );
+        Transform sailingUpwind = transform.FindChild( "SailingUpwindText" );
 
-        if ( go != null )
+        if ( sailingUpwind != null )
         {
-            m_SailingUpwind = go.gameObject;
+            m_SailingUpwind = sailingUpwind.gameObject;
             m_SailingUpwind.active = false;
         }
 
