@@ -48,7 +48,7 @@ public class CinematicCamera : MonoBehaviour {
 	{				
 		// Everything below indexes _Targets[0], so an empty array stops here.
 		if (_Targets.Length < 1) {
-			Debug.LogError("Kogo mam obserwowaÄ‡, Milordzie?");
+			Debug.LogError("Kogo mam obserwować, Milordzie?");
 			return;
 		}
 		
@@ -97,7 +97,7 @@ public class CinematicCamera : MonoBehaviour {
 		if (!m_EnableCinematic) return;
 		
 		if (_Targets.Length < 1) {
-			Debug.LogError("Kogo mam obserwowaÄ‡, Milordzie?");
+			Debug.LogError("Kogo mam obserwować, Milordzie?");
 			return;
 		}
 
@@ -122,12 +122,12 @@ public class CinematicCamera : MonoBehaviour {
 			
 			m_vDummyTranslation = Vector3.zero;
 			
-			if(m_LockRotation) {//zablokowany, zmieÅ„ na niezablokowany.
+			if(m_LockRotation) {//zablokowany, zmień na niezablokowany.
 				
 				m_LockRotation = false;
 				_Dummies[0].parent = m_CurrentTarget;
 				
-			}else {//niezablokowany, zmieÅ„ na zablokowany.
+			}else {//niezablokowany, zmień na zablokowany.
 				m_LockRotation = true;
 				// Once unparented, the dummy no longer turns with the target; the position lerp
 				// below keeps it following.
