@@ -38,12 +38,10 @@ public class GUISailboat : GUIBase {
 	}
 	
 	/// <summary>
-	/// There are no controls. The unreachable yield only makes this an iterator, so it returns an
-	/// empty sequence.
+	/// There are no controls, so this returns an empty sequence.
 	/// </summary>
 	public override IEnumerable GetControls() {
-		bool bFalse = false;
-		if (bFalse) yield return null;
+		yield break;
 	}
 	
 	/// <summary>

@@ -9,8 +9,8 @@ public class MeshColorer : MonoBehaviour {
   {
     if(meshFilter == null)
       throw new System.NullReferenceException("meshFilter == null");
-    // Both branches read meshFilter.mesh, which gives this filter its own mesh instance.
-    var mesh = Application.isEditor ? meshFilter.mesh : meshFilter.mesh;
+    // Reading mesh gives this filter its own mesh instance.
+    var mesh = meshFilter.mesh;
     Color[] colors = null;
     ColorMesh(mesh, color, ref colors);
   }
