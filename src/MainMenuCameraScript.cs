@@ -368,9 +368,6 @@ public class MainMenuCameraScript : MonoBehaviour
 		}
 		
 		HandlePrevNextArrows(SelectBoatDialog.Scroll as KineticPageScroll, m_BoatButtonPrev, m_BoatButtonNext);
-		HandlePrevNextArrows(HelpDialog.Scroll as KineticPageScroll, m_HelpButtonPrev, m_HelpButtonPrev);
-		
-		HandlePrevNextArrows(SelectBoatDialog.Scroll as KineticPageScroll, m_BoatButtonPrev, m_BoatButtonNext);
 		HandlePrevNextArrows(HelpDialog.Scroll as KineticPageScroll, m_HelpButtonPrev, m_HelpButtonNext);
 
 		// Escape is ignored once a level load has started (m_bLockInput). Otherwise it fakes a No
