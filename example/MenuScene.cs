@@ -88,8 +88,8 @@ public static class MenuScene
 			MainMenuLevelButton lb = b.gameObject.AddComponent<MainMenuLevelButton>();
 			lb.TextName = Label("TextName", b.transform, "");
 			lb.Locked = Node("#Locked", b.transform, 1.2f).gameObject;
-			lb.Stars = new GameObject[3];
-			for (int s = 0; s < 3; s++) lb.Stars[s] = Node("Star" + (s + 1), b.transform, 0.5f + 0.2f * s).gameObject;
+			lb.Stars = new GameObject[SailboatLevelInfo.MaxPoints];
+			for (int s = 0; s < lb.Stars.Length; s++) lb.Stars[s] = Node("Star" + (s + 1), b.transform, 0.5f + 0.2f * s).gameObject;
 		}
 		m.TrainingDialog = Dialog("TrainingDialog", r, Level + new Vector3(10, 0, 0), 0);
 
