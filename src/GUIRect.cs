@@ -126,9 +126,6 @@ public class GUIRect : MonoBehaviour
     {
         UvEnd = uvEnd;
     }
-    public void Main()
-    {
-    }
 }
 [Serializable]
 public enum eZaczepienie

@@ -35,7 +35,4 @@ public class MoveTexture: MonoBehaviour
 	{
 		Offset = offset;
 	}
-	public void Main()
-	{
-	}
 }

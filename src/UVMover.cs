@@ -21,7 +21,4 @@ public class UVMover: MonoBehaviour
 		}
 		mesh.uv = uv;
 	}
-	public void Main()
-	{
-	}
 }

@@ -16,7 +16,4 @@ public class UVShift: MonoBehaviour
 		}
 		mesh.uv = uv;
 	}
-	public void Main()
-	{
-	}
 }
