@@ -40,30 +40,30 @@ public class GUIRect : MonoBehaviour
         newColors[1] = Color.white;
         newColors[2] = Color.white;
         newColors[3] = Color.white;
-        Vector2 temp = Pozycja;
+        Vector2 topLeft = Pozycja;
         // Vertices hang from the top-left corner downward, so anchoring shifts left by width and
         // up by height. Example: Center, Pozycja (100,50), Wymiary (20,10) gives a top-left of
         // (90,55).
         if ((Zaczepienie == eZaczepienie.Center))
         {
-            temp.x = (temp.x - (Wymiary.x / 2));
-            temp.y = (temp.y + (Wymiary.y / 2));
+            topLeft.x = (topLeft.x - (Wymiary.x / 2));
+            topLeft.y = (topLeft.y + (Wymiary.y / 2));
         }
-        if ((Zaczepienie == eZaczepienie.PrawyGorny)) temp.x = (temp.x - Wymiary.x);
-        if ((Zaczepienie == eZaczepienie.LewyDolny)) temp.y = (temp.y + Wymiary.y);
+        if ((Zaczepienie == eZaczepienie.PrawyGorny)) topLeft.x = (topLeft.x - Wymiary.x);
+        if ((Zaczepienie == eZaczepienie.LewyDolny)) topLeft.y = (topLeft.y + Wymiary.y);
         if ((Zaczepienie == eZaczepienie.PrawyDolny))
         {
-            temp.x = (temp.x - Wymiary.x);
-            temp.y = (temp.y + Wymiary.y);
+            topLeft.x = (topLeft.x - Wymiary.x);
+            topLeft.y = (topLeft.y + Wymiary.y);
         }
-        newVertices[0].x = (newVertices[0].x + temp.x);
-        newVertices[0].y = (newVertices[0].y + temp.y);
-        newVertices[1].x = (newVertices[1].x + temp.x);
-        newVertices[1].y = (newVertices[1].y + temp.y);
-        newVertices[2].x = (newVertices[2].x + temp.x);
-        newVertices[2].y = (newVertices[2].y + temp.y);
-        newVertices[3].x = (newVertices[3].x + temp.x);
-        newVertices[3].y = (newVertices[3].y + temp.y);
+        newVertices[0].x = (newVertices[0].x + topLeft.x);
+        newVertices[0].y = (newVertices[0].y + topLeft.y);
+        newVertices[1].x = (newVertices[1].x + topLeft.x);
+        newVertices[1].y = (newVertices[1].y + topLeft.y);
+        newVertices[2].x = (newVertices[2].x + topLeft.x);
+        newVertices[2].y = (newVertices[2].y + topLeft.y);
+        newVertices[3].x = (newVertices[3].x + topLeft.x);
+        newVertices[3].y = (newVertices[3].y + topLeft.y);
         // UV y is flipped so UvStart/UvEnd count from the texture's top; UvStart.y 0.25 becomes v
         // 0.75.
         newUVs[0] = new Vector2(UvStart.x, (1 - UvStart.y));
